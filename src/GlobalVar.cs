@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
@@ -210,7 +211,26 @@ namespace TempPatrol
             cds.lpData = message;
             cds.cbData = Encoding.Default.GetBytes(cds.lpData).Length + 1;
             if (hWnd != 0)
-                SendMessage(hWnd, cmd, 0, ref cds);
+            {
+                if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                    SendMessage(hWnd, cmd, 0, ref cds);
+                else
+                    mono_sendMessage(hWnd, cmd);
+            }
+        }
+
+        //  Mono 下 User32 SendMessage 不投递消息: 在目标窗口线程上调用其 WndProc, 并像 SendMessage 一样等待处理完成
+        private static void mono_sendMessage(int hWnd, int cmd)
+        {
+            Control ctl = Control.FromHandle((IntPtr)hWnd);
+            if (ctl == null)
+                return;
+            MethodInfo wnd_proc = typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic);
+            try
+            {
+                ctl.Invoke(new Action(() => wnd_proc.Invoke(ctl, new object[] { Message.Create((IntPtr)hWnd, cmd, IntPtr.Zero, IntPtr.Zero) })));
+            }
+            catch { }
         }
 
         public static int crc16(byte[] data, int len)

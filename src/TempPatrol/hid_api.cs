@@ -8,6 +8,8 @@ namespace TempPatrol
     {
         // support devices
         private static readonly int Dev_Conn_total = 36;
+        public static readonly byte DEV_MUTIL_8CH = 1;   //8通道多路巡检仪
+        public static readonly byte DEV_MUTIL_16CH = 2;  //16通道多路巡检仪
         public static Dev_Conn_Scb[] dev_conn_scb;
         public static int Dev_Conn_index = -1;
         private static int conn_repeat = 0;

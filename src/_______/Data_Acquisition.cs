@@ -376,11 +376,11 @@ namespace TempPatrol
                 DirectoryInfo TheFolder = new DirectoryInfo(GlobalVar.WorkDirectory);
                 if (GlobalVar.RecFilePre == "")
                 {
-                    FileRecordName = TheFolder.FullName + "\\" + DateTime.Now.ToString("yyMMddHHmmss") + ".csv";
+                    FileRecordName = Path.Combine(TheFolder.FullName, DateTime.Now.ToString("yyMMddHHmmss") + ".csv");
                 }
                 else
                 {
-                    FileRecordName = TheFolder.FullName + "\\" + GlobalVar.RecFilePre + "-" + DateTime.Now.ToString("yyMMddHHmmss") + ".csv";
+                    FileRecordName = Path.Combine(TheFolder.FullName, GlobalVar.RecFilePre + "-" + DateTime.Now.ToString("yyMMddHHmmss") + ".csv");
                 }
                 SaveCSV_Header(FileRecordName, false);
 

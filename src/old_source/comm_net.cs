@@ -3,8 +3,6 @@ using System.Net.Sockets;
 using Modbus.Device;
 using WeifenLuo.WinFormsUI.Docking;
 using ScottPlot;
-using ScottPlot.Plottables;
-using static ScottPlot.Generate;
 using System.Threading;
 using System.Linq.Expressions;
 

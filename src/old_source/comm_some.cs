@@ -4,8 +4,6 @@ using System.Windows.Forms;
 using Modbus.Device;
 using WeifenLuo.WinFormsUI.Docking;
 using ScottPlot;
-using ScottPlot.Plottables;
-using static ScottPlot.Generate;
 using System.Linq.Expressions;
 
 namespace TempPatrol

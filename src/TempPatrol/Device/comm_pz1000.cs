@@ -169,7 +169,7 @@ namespace TempPatrol
                     int readed = 0;
                     //打开文件
                     string filename = System.Convert.ToDateTime(record_list[i].time).ToString("yyyyMMddHHmmss");
-                    stream = new FileStream(file_positsion + "\\" + filename + ".CSV", FileMode.Create, FileAccess.Write);
+                    stream = new FileStream(Path.Combine(file_positsion, filename + ".CSV"), FileMode.Create, FileAccess.Write);
                     writer = new StreamWriter(stream, System.Text.Encoding.UTF8);
                     //写入帕头，不写有些编辑器打不开
                     byte[] bytes = new Byte[] {0xef,0xbb,0xbf};
