@@ -19,6 +19,6 @@ test: $(SHIM)
 run: build
 	[ -f $(BIN)/sysconfig.ini ] || printf 'Zh\n1\n1\n0\n$(PORT)\n127.0.0.1\n0\n./DataFiles\n\n' > $(BIN)/sysconfig.ini
 	python3 stubs/device/device.py --model $(or $(MODEL),PZ1000) --chn $(or $(CHN),8) --serial $(PORT) \
-	  --tcp 127.0.0.1:502 --hid $(TEMPPATROL_HID) --udp & echo $$! > /tmp/temppatrol-device.pid; sleep 1; \
+	  --tcp 127.0.0.1:502 --hid $(TEMPPATROL_HID) $(DEVICE_ARGS) & echo $$! > /tmp/temppatrol-device.pid; sleep 1; \
 	cd $(BIN) && LD_PRELOAD=$(CURDIR)/$(SHIM) $(XVFB) mono TempPatrol.exe; \
 	kill $$(cat /tmp/temppatrol-device.pid)
