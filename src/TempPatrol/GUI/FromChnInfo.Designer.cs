@@ -64,7 +64,7 @@ namespace TempPatrol.winform
             this.groupBox1.Controls.Add(this.label14);
             this.groupBox1.Location = new System.Drawing.Point(12, 12);
             this.groupBox1.Name = "groupBox1";
-            this.groupBox1.Size = new System.Drawing.Size(190, 180);
+            this.groupBox1.Size = new System.Drawing.Size(190, 240);
             this.groupBox1.TabStop = false;
             this.groupBox1.Text = "D1/D2";
             // 
@@ -130,7 +130,7 @@ namespace TempPatrol.winform
             // 
             this.groupBox2.Controls.Add(this.LOW_D1_Combo);
             this.groupBox2.Controls.Add(this.LOW_D2_Combo);
-            this.groupBox2.Location = new System.Drawing.Point(12, 200);
+            this.groupBox2.Location = new System.Drawing.Point(12, 260);
             this.groupBox2.Name = "groupBox2";
             this.groupBox2.Size = new System.Drawing.Size(190, 80);
             this.groupBox2.TabStop = false;
@@ -299,7 +299,7 @@ namespace TempPatrol.winform
             // btn_ok
             // 
             this.btn_ok.DialogResult = System.Windows.Forms.DialogResult.OK;
-            this.btn_ok.Location = new System.Drawing.Point(310, 295);
+            this.btn_ok.Location = new System.Drawing.Point(310, 355);
             this.btn_ok.Name = "btn_ok";
             this.btn_ok.Size = new System.Drawing.Size(90, 30);
             this.btn_ok.Text = "保存";
@@ -308,7 +308,7 @@ namespace TempPatrol.winform
             // FromChnInfo
             // 
             this.AcceptButton = this.btn_ok;
-            this.ClientSize = new System.Drawing.Size(414, 337);
+            this.ClientSize = new System.Drawing.Size(414, 397);
             this.Controls.Add(this.btn_ok);
             this.Controls.Add(this.groupBox1);
             this.Controls.Add(this.groupBox2);
