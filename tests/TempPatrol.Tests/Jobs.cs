@@ -1,0 +1,376 @@
+using System;
+using System.Data;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using TempPatrol.winform;
+using Xunit;
+
+namespace TempPatrol.Tests
+{
+    /// <summary>One test a job of shared/JOBS.md, run the way the program joins it.</summary>
+    [Collection("app")]
+    public class Jobs
+    {
+        readonly App app;
+        public Jobs(App app) { this.app = app; }
+
+        static bool Near(double v, double want) => Math.Abs(v - want) <= 0.5;
+
+        [Fact]
+        public void J01_start_opens_the_main_window_with_the_live_chart_docked()
+        {
+            var chart = app.Chart;
+            Assert.Equal("dockPanel1", app.Ui(() => chart.Parent.Name));
+            Assert.Equal(GlobalVar.Chart_handler, app.Ui(() => (int)chart.Handle));
+            Assert.Equal("TempPatrol 多路温度巡检", app.Ui(() => app.Main.Text));   // sysconfig.ini: Zh
+            Assert.Equal(ColorTranslator.FromHtml("#0000FF"), GlobalVar.chart_para.curve_color[1]);   // chart_para.ini
+            Assert.True(DataComm.DataComm_Thread.IsAlive && DataUdp.DataUdp_Thread.IsAlive);
+            Assert.True(Directory.Exists("DataFiles"));
+        }
+
+        [Theory]
+        [InlineData(0, App.PortA)]       // J2 serial
+        [InlineData(1, "127.0.0.1")]     // J3 Ethernet, TCP 502
+        [InlineData(2, null)]            // J4 USB-HID
+        public void J02_J04_connect_identifies_the_model_and_reads_every_channel(int type, string address)
+        {
+            app.Link(type, address);
+            Assert.Equal("PZ1000", DevInfo.dev_mode_serial);
+            Assert.Equal(8, DevInfo.dev_patrol_chn);
+            Assert.True(App.Wait(() => Near(DevInfo.dev_data[0], 21) && Near(DevInfo.dev_data[7], 28), 5));
+            Assert.True(App.Wait(() => app.Ui(() => ((StatusStrip)App.F(app.Main, "statusStrip1")).Items[0].Text).StartsWith("已连接 PZ1000  8通道"), 3));
+        }
+
+        [Fact]
+        public void J05_recording_writes_the_csv_and_feeds_the_live_chart()
+        {
+            app.Link(0, App.PortA);
+            app.Click("开始ToolStripMenuItem");
+            try { Assert.True(App.Wait(() => DevInfo.dt_file_all.Rows.Count >= 3, 10)); }
+            finally { app.Click("停止ToolStripMenuItem"); }
+            Assert.Equal(Path.GetFullPath("DataFiles"), Path.GetDirectoryName(Data_Acquisition.FileRecordName));
+            var lines = File.ReadAllLines(Data_Acquisition.FileRecordName);
+            Assert.Equal("File Info", lines[0]);
+            Assert.Equal(",Uint,C,C,C,C,C,C,C,C", lines[3]);
+            Assert.Equal("NO.,Time,CH01,CH02,CH03,CH04,CH05,CH06,CH07,CH08", lines[5]);
+            string[] row = lines[6].Split(',');
+            Assert.Equal("1", row[0]);
+            Assert.True(Near(double.Parse(row[2]), 21) && Near(double.Parse(row[9]), 28));
+            Assert.True(lines.Length >= 9);
+            Assert.True((bool)app.Curve("rt_curve_para", "status"));
+            Assert.True((int)app.Curve("rt_curve_para", "cache_qty") >= 1);
+            Assert.True(Near(((chartCurve)((Array)App.F(app.Chart, "ChartCurve")).GetValue(0)).Values[0], 21));
+        }
+
+        [Theory]
+        [InlineData("rec.csv", 2, 3.4028235E+38)]   // the program's own recording ("File Info")
+        [InlineData("saved.csv", 2, 3276.7)]         // the File_CSV_Save layout
+        [InlineData("wt220.bin", 10, 3.4028235E+38)]
+        [InlineData("usb.dat", 2, 23.5)]
+        public void J06_open_csv_and_import_fill_the_table_and_show_the_history_chart(string name, int chn, double ch2_row2)
+        {
+            string file = name == "wt220.bin" ? Files.Bin(name) : name == "usb.dat" ? Files.Usb(name) : Files.Csv(name, 3, name == "rec.csv");
+            app.Open(file);
+            var dt = DevInfo.dt_file_all;
+            Assert.Equal(3, dt.Rows.Count);
+            Assert.Equal(chn, DevInfo.file_patrol_chn);
+            Assert.Equal(Files.T0, Convert.ToDateTime(dt.Rows[0][1]));
+            Assert.Equal(new[] { 21.5f, 22.5f, 23.5f }, dt.Rows.Cast<DataRow>().Select(r => Convert.ToSingle(r[2])));
+            Assert.Equal((float)ch2_row2, Convert.ToSingle(dt.Rows[1][3]));
+            Assert.True((bool)app.Curve("his_chart_para", "status"));
+            Assert.Equal(3, (int)app.Curve("his_chart_para", "his_data_total"));
+        }
+
+        [Fact]
+        public async Task J07_save_csv_round_trips()
+        {
+            app.Link(0, App.PortA);   // File_CSV_Save heads the file by the connected device's kind
+            app.Open(Files.Csv("src.csv", 3, false));
+            var before = DevInfo.dt_file_all.Rows.Cast<DataRow>().Select(r => string.Join(",", r.ItemArray)).ToArray();
+            await FileCtrl.File_CSV_Save(Path.GetFullPath("out.csv"));
+            Assert.Equal(",通道名,CH1,CH2", File.ReadLines("out.csv").First());
+            app.Open(Path.GetFullPath("out.csv"));
+            Assert.Equal(before, DevInfo.dt_file_all.Rows.Cast<DataRow>().Select(r => string.Join(",", r.ItemArray)));
+        }
+
+        [Fact]
+        public void J08_chart_zooms_the_time_axis_takes_channel_names_and_saves_the_picture()
+        {
+            app.Open(Files.Csv("long.csv", 30, false));
+            var plot = (Control)App.F(app.Chart, "formsPlot1");
+            int mark = (int)app.Curve("his_chart_para", "mark_interval");
+            app.Ui(() =>
+            {
+                var below_data = new MouseEventArgs(MouseButtons.None, 0, plot.Width / 2, plot.Height - 3, 120);
+                App.Call(plot, "OnMouseMove", below_data);
+                App.Call(plot, "OnMouseWheel", below_data);
+            });
+            Assert.True((int)app.Curve("his_chart_para", "mark_interval") < mark);
+
+            var names = app.Modal<ChnName>("通道自定义名称ToolStripMenuItem");
+            try
+            {
+                app.Ui(() =>
+                {
+                    ((DataGridView)App.F(names, "dataGridView_name")).Rows[0].Cells[1].Value = "Oven";
+                    ((Button)App.F(names, "button_name_ok")).PerformClick();
+                });
+                var list = (ListView)App.F(app.Chart, "listView1");
+                Assert.True(App.Wait(() => app.Ui(() => list.Items[0].SubItems[1].Text) == "01 Oven", 5));
+                Assert.StartsWith("Oven,CH2,", File.ReadAllLines("chart_para.ini")[2]);
+            }
+            finally
+            {
+                GlobalVar.chart_para.curve_str[0] = "CH1";
+                GlobalVar.chart_para_update();
+            }
+
+            File.Delete("1.png");
+            GlobalVar.g_sendMessage(GlobalVar.Chart_handler, message.MES_SAVE_PICTURE, "print");
+            Assert.True(new FileInfo("1.png").Length > 0);
+        }
+
+        [Fact]
+        public void J09_peak_analysis_gives_max_min_peak_and_average()
+        {
+            app.Open(Files.Csv("peak.csv", 3, false));
+            var dlg = app.Modal<peak_analyse>("最值分析ToolStripMenuItem");
+            try
+            {
+                var t = (DataTable)App.F(dlg, "table");
+                Assert.Equal(new[] { "1", "CH1", "23.5", "2024-05-01 08:00:20.0", "21.5", "2024-05-01 08:00:00.0", "2.00", "22.50" },
+                    t.Rows[0].ItemArray.Select(o => o.ToString()));
+                Assert.Equal(new[] { "OL", "--", "--" }, new[] { t.Rows[1]["MaxValue"], t.Rows[1]["PeakValue"], t.Rows[1]["AvgValue"] });
+                app.Later(() =>
+                {
+                    var grid = (DataGridView)App.F(dlg, "dataGridView1");
+                    grid.ClearSelection();
+                    grid.Rows[0].Cells[2].Selected = grid.Rows[0].Cells[4].Selected = true;
+                    ((ToolStripItem)App.F(dlg, "计算平均值ToolStripMenuItem")).PerformClick();
+                });
+                Assert.Equal("平均值是：22.5", app.Answer("MessageBoxForm", DialogResult.OK));
+            }
+            finally { app.Ui(dlg.Close); }
+        }
+
+        [Theory]
+        [InlineData("PZ1000", 8, "21")]
+        [InlineData("WT310S", 10, "21.00")]
+        [InlineData("WT320S", 10, "21.00")]
+        public void J10_instrument_files_list_download_and_format(string model, int chn, string ch1)
+        {
+            using (new Stand("--model " + model + " --chn " + chn, app))
+            {
+                var dlg = app.Modal<FromDev>("文件From设备ToolStripMenuItem");
+                try
+                {
+                    var list = (ListView)App.F(dlg, "listView1");
+                    Action<string> press = b => app.Later(() => ((Button)App.F(dlg, b)).PerformClick());
+                    app.Ui(() => { ((Button)App.F(dlg, "btn_list_read")).PerformClick(); ((Button)App.F(dlg, "btn_select")).PerformClick(); });
+                    Assert.Equal(new[] { "1", "2024-05-01  08:00:00", chn.ToString(), "10", "12", "0.0%" },
+                        app.Ui(() => list.Items[0].SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text).Where((s, i) => i < 2 || i > 3).ToArray()));
+                    Assert.Equal(2, app.Ui(() => list.Items.Cast<ListViewItem>().Count(i => i.Checked)));
+
+                    press("btn_info_read");
+                    app.Answer("DialogForm", DialogResult.OK);   // the folder: DataFiles
+                    Assert.Equal("文件读取完成！", app.Answer("MessageBoxForm", DialogResult.OK, 30));
+                    Assert.Equal("100.0%", app.Ui(() => list.Items[1].SubItems[7].Text));
+                    var lines = File.ReadAllLines("DataFiles/20240501080000.CSV");
+                    Assert.Equal(6 + 12, lines.Length);
+                    Assert.Equal("File Info", lines[0].Trim('\uFEFF'));   // written with two byte-order marks
+                    Assert.StartsWith("1,2024-05-01  08:00:00," + ch1 + ",", lines[6]);
+                    Assert.StartsWith("3,2024-05-02  09:32:00,OL,", File.ReadAllLines("DataFiles/20240502093000.CSV")[8]);
+
+                    press("btn_record_clear");
+                    app.Answer("MessageBoxForm", DialogResult.Yes);
+                    Assert.Equal("清除成功！", app.Answer("MessageBoxForm", DialogResult.OK));
+                    app.Ui(() => ((Button)App.F(dlg, "btn_list_read")).PerformClick());
+                    Assert.Equal(0, app.Ui(() => list.Items.Count));
+                }
+                finally { app.Ui(dlg.Close); }
+            }
+        }
+
+        [Theory]
+        [InlineData(0, App.PortA)]
+        [InlineData(1, "127.0.0.1")]
+        [InlineData(2, null)]
+        public void J11_time_sync_and_the_recording_coil_reach_the_instrument(int type, string address)
+        {
+            app.Link(type, address);
+            app.Click("时间同步ToolStripMenuItem");
+            Assert.True(App.Wait(() => DataComm.DataComm_Event == 0, 10) && App.Fresh(10));
+            ushort[] t = App.Read(type, false, 0, 6);   // PZ1000: time at holding 0
+            Assert.InRange(new DateTime(t[0], t[1], t[2], t[3], t[4], t[5]), DateTime.Now.AddSeconds(-10), DateTime.Now.AddSeconds(10));
+
+            DataComm.DataComm_Event_result = 0;
+            app.Click("开启停止设备记录ToolStripMenuItem");
+            Assert.True(App.Wait(() => DataComm.DataComm_Event_result != 0, 10));
+            Assert.Equal(1, DataComm.DataComm_Event_result);
+            Assert.Equal(1, App.Read(type, true, 0, 1)[0]);
+        }
+
+        [Theory]
+        [InlineData(0, App.PortA)]
+        [InlineData(1, "127.0.0.1")]
+        [InlineData(2, null)]
+        public void J12_event_interface_writes_and_reads_alarm_and_channel_setup(int type, string address)
+        {
+            app.Link(type, address);
+            ushort[] setup = Enumerable.Range(0, 160).Select(i => (ushort)(1000 * type + i)).ToArray();
+            Action<int> run = e =>
+            {
+                DataComm.DataComm_Event_result = 0;
+                DataComm.DataComm_Event_param = 1;   // board 1
+                DataComm.DataComm_Event |= e;
+                Assert.True(App.Wait(() => DataComm.DataComm_Event_result != 0, 15));
+                Assert.Equal(1, DataComm.DataComm_Event_result);
+            };
+            setup.CopyTo(DataComm.DataComm_Event_data, 0);
+            run(DataComm.EVENT_ALARM_WR);
+            run(DataComm.EVENT_CHN_WR);
+            Array.Clear(DataComm.DataComm_Event_data, 0, 320);
+            run(DataComm.EVENT_ALARM_RD);
+            Assert.Equal(setup.Take(80), DataComm.DataComm_Event_data.Take(80));
+            Array.Clear(DataComm.DataComm_Event_data, 0, 320);
+            run(DataComm.EVENT_CHN_RD);
+            Assert.Equal(setup, DataComm.DataComm_Event_data.Take(160));
+        }
+
+        [Fact]
+        public void J13_multi_device_channels_follow_the_main_devices()
+        {
+            // slave 2 on the main port (device 1: 50 + n), slave 1 on another port (device 2: 80 + n)
+            File.WriteAllText("multiDev.ini", "1,B,8," + App.PortA + ",2\n1,C,8," + App.PortA + "2,1\n");
+            app.Link(0, App.PortA);
+            Array.Clear(DevInfo.dev_data, 8, 16);
+            app.Click("多机连接ToolStripMenuItem");
+            try
+            {
+                Assert.True(DataComm.mult_dev_mode);
+                Assert.Equal(24, Multi_Dev_Info.mulit_dev_chn_calc());
+                Assert.True(App.Wait(() => Near(DevInfo.dev_data[8], 51) && Near(DevInfo.dev_data[23], 88), 15));
+
+                app.Click("多机连接ToolStripMenuItem");
+                File.WriteAllText("multiDev.ini", "1,B,8,,2\n");   // Ethernet: 127.0.0.2:502 (device 1)
+                app.Link(1, "127.0.0.1");
+                Array.Clear(DevInfo.dev_data, 8, 16);
+                app.Click("多机连接ToolStripMenuItem");
+                Assert.True(App.Wait(() => Near(DevInfo.dev_data[8], 51) && Near(DevInfo.dev_data[15], 58), 15));
+            }
+            finally
+            {
+                if (DataComm.mult_dev_mode) app.Click("多机连接ToolStripMenuItem");
+            }
+        }
+
+        [Fact]
+        public void J14_wt220_udp_datagrams_land_in_upd_data()
+        {
+            using (new Stand("--model WT220 --chn 40 --udp", app))
+            {
+                Assert.Equal("WT220", DevInfo.dev_mode_serial);
+                Assert.True(App.Wait(() => Near(DataUdp.upd_data[39, 0], 60) && Math.Abs(DataUdp.upd_data[0, 1] - DataUdp.upd_data[0, 0] - 0.5) < 1e-3, 10));
+            }
+        }
+
+        [Fact]
+        public void J15_settings_are_kept_in_sysconfig_ini()
+        {
+            app.Link(0, App.PortA);
+            try
+            {
+                app.Ui(() =>
+                {
+                    foreach (var box in new[] { "toolStripTextBox_FilePre:tp", "toolStripTextBox_Hour:3" })
+                    {
+                        var item = (ToolStripItem)App.F(app.Main, box.Split(':')[0]);
+                        item.Text = box.Split(':')[1];
+                        App.Call(app.Main, item.Name + "_KeyDown", item, new KeyEventArgs(Keys.Enter));
+                    }
+                });
+                app.Click("interval2ToolStripMenuItem");
+                app.Click("语言ToolStripMenuItem");
+                Assert.Equal(new[] { "En", "2", "3", "0", App.PortA, "127.0.0.1", "0", "./DataFiles", "tp" }, File.ReadAllLines("sysconfig.ini"));
+                GlobalVar.RecFilePre = DataComm.com_name = "";
+                GlobalVar.language = true;
+                Data_Acquisition.collect_interval = Data_Acquisition.collect_hour = 1;
+                GlobalVar.sys_config_file_init();
+                Assert.Equal(new object[] { "tp", App.PortA, false, 2, 3 }, new object[] { GlobalVar.RecFilePre, DataComm.com_name,
+                    GlobalVar.language, Data_Acquisition.collect_interval, Data_Acquisition.collect_hour });
+            }
+            finally
+            {
+                GlobalVar.RecFilePre = "";
+                DataComm.com_name = App.PortA;
+                Data_Acquisition.collect_interval = 0;
+                Data_Acquisition.collect_hour = 1;
+                GlobalVar.language = false;
+                app.Click("语言ToolStripMenuItem");   // back to Zh, written with the rest
+            }
+        }
+
+        [Theory]
+        [InlineData(8)]
+        [InlineData(16)]
+        public void J16_channel_content_dialog_takes_the_8_or_16_channel_layout(int chn)
+        {
+            app.Quiet(() =>
+            {
+                DevInfo.dev_patrol_chn = chn;
+                var dlg = app.Modal<FromChnInfo>("通道信息ToolStripMenuItem");
+                try
+                {
+                    Assert.Equal(chn == 8, app.Ui(() => ((Control)App.F(dlg, "groupBox1")).Visible));
+                    Assert.Equal(chn == 16, app.Ui(() => ((Control)App.F(dlg, "groupBox3")).Visible));
+                }
+                finally { app.Ui(dlg.Close); }
+            });
+        }
+
+        [Fact]
+        public async Task J17_alarm_csv_helpers_and_alarm_settings_file()
+        {
+            var a = GlobalVar.alarm_para;
+            try
+            {
+                a.enable[0] = true;
+                a.upper[0] = 23;
+                a.lower[0] = 21;
+                GlobalVar.alarm_para_update();
+                a.enable[0] = false;
+                a.upper[0] = 0;
+                GlobalVar.alarm_para_init();
+                Assert.True(a.enable[0] && a.upper[0] == 23 && a.lower[0] == 21);
+
+                DevInfo.file_patrol_chn = 2;
+                DevInfo.file_universal_flag = false;
+                DevInfo.file_patorl_UINT = 0;
+                DevInfo.Dt_FIle_all_Column_init();
+                DevInfo.dt_file_all.Rows.Add(1, Files.T0, 22f, 24f);
+                DevInfo.dt_file_all.Rows.Add(2, Files.T0.AddSeconds(1), 20f, 22.5f);
+                string file = Data_Acquisition.FileRecordName = Path.GetFullPath("alarm.csv");
+                Data_Acquisition.SaveCSV_Alarm_Header(file, false);
+                Data_Acquisition.write_CSV_pre();
+                foreach (DataRow r in DevInfo.dt_file_all.Rows) Data_Acquisition.write_CSV_sub(r);
+                await Data_Acquisition.write_CSV_post();
+                var lines = File.ReadAllLines(file);
+                Assert.Equal(new[] { ",Comment,CH1,alarm_en,CH2,alarm_off", ",Uint,C,23.00,C,--", ",decimal point,2,21.00,2,--",
+                    "NO.,Time,CH01,Alarm_Status,CH02,Alarm_Status" }, lines.Skip(2).Take(4));
+                Assert.Equal(8, lines.Length);
+                Assert.StartsWith("1,2024-05-01 08:00:00.000\t,22,", lines[6]);
+                Assert.StartsWith("2,2024-05-01 08:00:01.000\t,20,", lines[7]);
+                Assert.Equal(2, FileCtrl.GetRows(file));
+                Assert.Equal(Files.T0, FileCtrl.GetDateTime(file));
+            }
+            finally
+            {
+                a.enable[0] = false;
+                File.Delete("alarm_para.ini");
+            }
+        }
+    }
+}
