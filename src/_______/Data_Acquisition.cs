@@ -300,7 +300,7 @@ namespace TempPatrol
             int i = 0;
             int cnt = csv_line_cnt;
             for (i = 0; i < cnt; i++)
-                sub[i] = csv_line_sub[i];
+                sub[i] = csv_line_sub_ex[i];
             using (FileStream fs = new FileStream(FileRecordName, System.IO.FileMode.Append, System.IO.FileAccess.Write))
             {
                 using (StreamWriter sw = new StreamWriter(fs))

@@ -195,16 +195,16 @@ namespace TempPatrol
                 int readLong = 0;
                 if (multi_dev_scb_work[index].chn_num * serial_api.dev_conn_scb[serial_api.Dev_Conn_index].data_len > 96)
                 {
-                    int sub = DevInfo.dev_patrol_chn * serial_api.dev_conn_scb[serial_api.Dev_Conn_index].data_len / 96;
-                    if (DevInfo.dev_patrol_chn * serial_api.dev_conn_scb[serial_api.Dev_Conn_index].data_len % 96 > 0)
+                    int sub = multi_dev_scb_work[index].chn_num * serial_api.dev_conn_scb[serial_api.Dev_Conn_index].data_len / 96;
+                    if (multi_dev_scb_work[index].chn_num * serial_api.dev_conn_scb[serial_api.Dev_Conn_index].data_len % 96 > 0)
                         sub++;
                     if (multi_dev_scb_work[index].conn_subpacket_index < sub - 1)
                         multi_dev_scb_work[index].conn_subpacket_index++;
                     else
                         multi_dev_scb_work[index].conn_subpacket_index = 0;
                     readAddr = serial_api.dev_conn_scb[serial_api.Dev_Conn_index].data_addr + multi_dev_scb_work[index].conn_subpacket_index * 96;
-                    if (sub == sub - 1)
-                        readLong = DevInfo.dev_patrol_chn * serial_api.dev_conn_scb[serial_api.Dev_Conn_index].data_len - multi_dev_scb_work[index].conn_subpacket_index* 96;
+                    if (multi_dev_scb_work[index].conn_subpacket_index == sub - 1)
+                        readLong = multi_dev_scb_work[index].chn_num * serial_api.dev_conn_scb[serial_api.Dev_Conn_index].data_len - multi_dev_scb_work[index].conn_subpacket_index* 96;
                     else
                     {
                         readLong = 96;
@@ -232,7 +232,7 @@ namespace TempPatrol
                         {
                             if(serial_api.dev_conn_scb[serial_api.Dev_Conn_index].data_len == 1)
                             {
-                                DevInfo.dev_data[offset + multi_dev_scb_work[index].conn_subpacket_index * 96 + t] = Convert.ToSingle(registers[t]) / 10;
+                                DevInfo.dev_data[offset + multi_dev_scb_work[index].conn_subpacket_index * 96 + t] = Convert.ToSingle(registers[t] > 32768 ? registers[t] - 65536 : registers[t]) / 10;
                             }
                             else if (serial_api.dev_conn_scb[serial_api.Dev_Conn_index].data_len == 2)
                             {
@@ -682,15 +682,15 @@ namespace TempPatrol
                         int readLong = 0;
                         if (multi_dev_scb_work[index].chn_num * serial_api.dev_conn_scb[serial_api.Dev_Conn_index].data_len > 96)
                         {
-                            int sub = DevInfo.dev_patrol_chn * serial_api.dev_conn_scb[serial_api.Dev_Conn_index].data_len / 96;
-                            if (DevInfo.dev_patrol_chn * serial_api.dev_conn_scb[serial_api.Dev_Conn_index].data_len % 96 > 0)
+                            int sub = multi_dev_scb_work[index].chn_num * serial_api.dev_conn_scb[serial_api.Dev_Conn_index].data_len / 96;
+                            if (multi_dev_scb_work[index].chn_num * serial_api.dev_conn_scb[serial_api.Dev_Conn_index].data_len % 96 > 0)
                                 sub++;
                             if (multi_dev_scb_work[index].conn_subpacket_index < sub - 1)
                                 multi_dev_scb_work[index].conn_subpacket_index++;
                             else
                                 multi_dev_scb_work[index].conn_subpacket_index = 0;
                             readAddr = serial_api.dev_conn_scb[serial_api.Dev_Conn_index].data_addr + multi_dev_scb_work[index].conn_subpacket_index * 96;
-                            if (sub == sub - 1)
+                            if (multi_dev_scb_work[index].conn_subpacket_index == sub - 1)
                                 readLong = multi_dev_scb_work[index].chn_num * serial_api.dev_conn_scb[serial_api.Dev_Conn_index].data_len - multi_dev_scb_work[index].conn_subpacket_index * 96;
                             else
                             {
@@ -720,7 +720,7 @@ namespace TempPatrol
                             {
                                 if (serial_api.dev_conn_scb[serial_api.Dev_Conn_index].data_len == 1)
                                 {
-                                    DevInfo.dev_data[offset + multi_dev_scb_work[index].conn_subpacket_index * 64 + t] = Convert.ToSingle(registers[t]) / 10;
+                                    DevInfo.dev_data[offset + multi_dev_scb_work[index].conn_subpacket_index * 96 + t] = Convert.ToSingle(registers[t] > 32768 ? registers[t] - 65536 : registers[t]) / 10;
                                 }
                                 else if (serial_api.dev_conn_scb[serial_api.Dev_Conn_index].data_len == 2)
                                 {

@@ -305,7 +305,7 @@ namespace TempPatrol
                                 {
                                     if (serial_api.dev_conn_scb[serial_api.Dev_Conn_index].data_len == 1)               //单寄存器数据
                                     {
-                                        DevInfo.dev_data[conn_subpacket_index * 96 + i] = Convert.ToSingle(data[i]) / 10;
+                                        DevInfo.dev_data[conn_subpacket_index * 96 + i] = Convert.ToSingle(data[i] > 32768 ? data[i] - 65536 : data[i]) / 10;
                                     }
                                     else if (serial_api.dev_conn_scb[serial_api.Dev_Conn_index].data_len == 2)          //双寄存器数据
                                     {

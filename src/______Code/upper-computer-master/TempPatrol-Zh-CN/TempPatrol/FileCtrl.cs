@@ -489,7 +489,7 @@ namespace TempPatrol
                 }
                 sw.WriteLine(data);
 
-                if (!DevInfo.dev_universal_flag)
+                if (!DevInfo.file_universal_flag)
                 {
                     data = "";
                     switch (DevInfo.file_patorl_UINT)
