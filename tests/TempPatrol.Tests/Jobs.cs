@@ -87,13 +87,15 @@ namespace TempPatrol.Tests
         [Fact]
         public async Task J07_save_csv_round_trips()
         {
-            app.Link(0, App.PortA);   // File_CSV_Save heads the file by the connected device's kind
-            app.Open(Files.Csv("src.csv", 3, false));
+            app.Link(0, App.PortA);   // a PZ1000 (not universal) is connected while universal data (WT220, V) is saved
+            app.Open(Files.Bin("src.bin"));
             var before = DevInfo.dt_file_all.Rows.Cast<DataRow>().Select(r => string.Join(",", r.ItemArray)).ToArray();
             await FileCtrl.File_CSV_Save(Path.GetFullPath("out.csv"));
-            Assert.Equal(",通道名,CH1,CH2", File.ReadLines("out.csv").First());
+            Assert.StartsWith(",通道名,CH1,CH2,", File.ReadLines("out.csv").First());
             app.Open(Path.GetFullPath("out.csv"));
             Assert.Equal(before, DevInfo.dt_file_all.Rows.Cast<DataRow>().Select(r => string.Join(",", r.ItemArray)));
+            Assert.True(DevInfo.file_universal_flag);
+            Assert.Equal(new[] { "V", "V" }, DevInfo.file_universal_UINT.Take(2).Select(u => DevInfo.unit_str[u]));
         }
 
         [Fact]
@@ -361,8 +363,8 @@ namespace TempPatrol.Tests
                 Assert.Equal(new[] { ",Comment,CH1,alarm_en,CH2,alarm_off", ",Uint,C,23.00,C,--", ",decimal point,2,21.00,2,--",
                     "NO.,Time,CH01,Alarm_Status,CH02,Alarm_Status" }, lines.Skip(2).Take(4));
                 Assert.Equal(8, lines.Length);
-                Assert.StartsWith("1,2024-05-01 08:00:00.000\t,22,", lines[6]);
-                Assert.StartsWith("2,2024-05-01 08:00:01.000\t,20,", lines[7]);
+                Assert.Equal("1,2024-05-01 08:00:00.000\t,22,P,24,--", lines[6]);   // a value and its alarm state
+                Assert.Equal("2,2024-05-01 08:00:01.000\t,20,L,22.5,--", lines[7]);
                 Assert.Equal(2, FileCtrl.GetRows(file));
                 Assert.Equal(Files.T0, FileCtrl.GetDateTime(file));
             }

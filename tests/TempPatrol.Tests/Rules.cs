@@ -69,6 +69,28 @@ namespace TempPatrol.Tests
         }
 
         [Fact]
+        public void tcp_readings_past_96_registers_keep_their_channel_and_sign()
+        {
+            var regs = Enumerable.Range(0, 100).Select(i => (ushort)(200 + i)).ToArray();
+            regs[96] = 0xFF9C;   // -10.0
+            app.Quiet(() =>
+            {
+                int i = serial_api.Dev_Conn_index;
+                var row = serial_api.dev_conn_scb[i];
+                using (var client = new System.Net.Sockets.TcpClient("127.0.0.1", 502))
+                    try
+                    {
+                        ModbusIpMaster.CreateIp(client).WriteMultipleRegisters(1, 0x3000, regs);
+                        serial_api.dev_conn_scb[i] = new serial_api.Dev_Conn_Scb { dev_ser = "X", read_code = 3, data_addr = 0x3000, data_len = 1 };
+                        DevInfo.dev_patrol_chn = 100;
+                        Assert.True(comm_net.serial_read_data_from_net(client) && comm_net.serial_read_data_from_net(client));   // two packets: 96 + 4
+                        Assert.Equal(new[] { 20f, 29.5f, -10f, 29.9f }, new[] { DevInfo.dev_data[0], DevInfo.dev_data[95], DevInfo.dev_data[96], DevInfo.dev_data[99] });
+                    }
+                    finally { serial_api.dev_conn_scb[i] = row; }
+            });
+        }
+
+        [Fact]
         public void list_rows_show_OL_and_no_value_or_the_channels_decimals()
         {
             DevInfo.file_patrol_chn = 3;
