@@ -46,7 +46,7 @@ namespace TempPatrol
         private ToolStripTextBox toolStripTextBox_Hour;
         private ToolStripMenuItem 通讯ToolStripMenuItem;
         private ToolStripMenuItem 串口ToolStripMenuItem;
-        private ToolStripComboBox toolStripComboBox_Com;
+        private ToolStripTextBox toolStripTextBox_Com;
         private ToolStripMenuItem 以太网ToolStripMenuItem;
         private ToolStripTextBox toolStripTextBox_IP;
         private ToolStripMenuItem uSBToolStripMenuItem;
@@ -238,7 +238,7 @@ namespace TempPatrol
             }
         }
 
-        private void toolStripTextBox_FilePre_KeyDown(object sender, KeyEventArgs e)
+        private void toolStripTextBox_FilePre_KeyUp(object sender, KeyEventArgs e)
         {
             if (e.KeyCode != Keys.Enter) return;
             GlobalVar.RecFilePre = toolStripTextBox_FilePre.Text;
@@ -279,7 +279,7 @@ namespace TempPatrol
             GlobalVar.sys_config_file_wr();
         }
 
-        private void toolStripTextBox_Hour_KeyDown(object sender, KeyEventArgs e)
+        private void toolStripTextBox_Hour_KeyUp(object sender, KeyEventArgs e)
         {
             int hour;
             if (e.KeyCode != Keys.Enter) return;
@@ -297,30 +297,37 @@ namespace TempPatrol
             以太网ToolStripMenuItem.Checked = DataComm.Comm_Type == 1;
             uSBToolStripMenuItem.Checked = DataComm.Comm_Type == 2;
             多机连接ToolStripMenuItem.Checked = DataComm.mult_dev_mode;
-            toolStripComboBox_Com.Items.Clear();
-            toolStripComboBox_Com.Items.AddRange(SerialPort.GetPortNames());
-            toolStripComboBox_Com.Text = DataComm.com_name;
             toolStripTextBox_IP.Text = DataComm.dev_ip;
         }
 
-        private void serial_port_select()
+        //串口名: 输入后回车, 或从本机串口中选择
+        private void 串口ToolStripMenuItem_DropDownOpening(object sender, EventArgs e)
         {
-            DataComm.com_name = toolStripComboBox_Com.Text;
+            toolStripTextBox_Com.Text = DataComm.com_name;
+            while (串口ToolStripMenuItem.DropDownItems.Count > 1)
+                串口ToolStripMenuItem.DropDownItems.RemoveAt(1);
+            foreach (string name in SerialPort.GetPortNames())
+                串口ToolStripMenuItem.DropDownItems.Add(name, null, serial_port_ToolStripMenuItem_Click);
+        }
+
+        private void serial_port_select(string name)
+        {
+            DataComm.com_name = name;
             DataComm.DataComm_serial_reset();
             通讯ToolStripMenuItem.HideDropDown();
         }
 
-        private void toolStripComboBox_Com_SelectedIndexChanged(object sender, EventArgs e)
+        private void serial_port_ToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            serial_port_select();
+            serial_port_select(((ToolStripItem)sender).Text);
         }
 
-        private void toolStripComboBox_Com_KeyDown(object sender, KeyEventArgs e)
+        private void toolStripTextBox_Com_KeyUp(object sender, KeyEventArgs e)
         {
-            if (e.KeyCode == Keys.Enter) serial_port_select();
+            if (e.KeyCode == Keys.Enter) serial_port_select(toolStripTextBox_Com.Text);
         }
 
-        private void toolStripTextBox_IP_KeyDown(object sender, KeyEventArgs e)
+        private void toolStripTextBox_IP_KeyUp(object sender, KeyEventArgs e)
         {
             if (e.KeyCode != Keys.Enter) return;
             DataComm.dev_ip = toolStripTextBox_IP.Text;
@@ -466,7 +473,7 @@ namespace TempPatrol
             this.语言ToolStripMenuItem = new ToolStripMenuItem();
             this.toolStripTextBox_FilePre = new ToolStripTextBox();
             this.toolStripTextBox_Hour = new ToolStripTextBox();
-            this.toolStripComboBox_Com = new ToolStripComboBox();
+            this.toolStripTextBox_Com = new ToolStripTextBox();
             this.toolStripTextBox_IP = new ToolStripTextBox();
             this.statusStrip1 = new StatusStrip();
             this.toolStripStatusLabel_Conn = new ToolStripStatusLabel();
@@ -640,9 +647,10 @@ namespace TempPatrol
             // 串口ToolStripMenuItem
             // 
             this.串口ToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] {
-            this.toolStripComboBox_Com});
+            this.toolStripTextBox_Com});
             this.串口ToolStripMenuItem.Name = "串口ToolStripMenuItem";
             this.串口ToolStripMenuItem.Text = "串口";
+            this.串口ToolStripMenuItem.DropDownOpening += new EventHandler(this.串口ToolStripMenuItem_DropDownOpening);
             // 
             // 以太网ToolStripMenuItem
             // 
@@ -786,17 +794,24 @@ namespace TempPatrol
             this.语言ToolStripMenuItem.Text = "语言";
             this.语言ToolStripMenuItem.Click += new EventHandler(this.语言ToolStripMenuItem_Click);
             // 
-            // toolStripTextBox_FilePre, toolStripTextBox_Hour, toolStripComboBox_Com, toolStripTextBox_IP
+            // toolStripTextBox_FilePre, toolStripTextBox_Hour, toolStripTextBox_Com, toolStripTextBox_IP
             // 
             this.toolStripTextBox_FilePre.Name = "toolStripTextBox_FilePre";
-            this.toolStripTextBox_FilePre.KeyDown += new KeyEventHandler(this.toolStripTextBox_FilePre_KeyDown);
+            this.toolStripTextBox_FilePre.AutoSize = false;
+            this.toolStripTextBox_FilePre.Size = new System.Drawing.Size(150, 23);
+            this.toolStripTextBox_FilePre.KeyUp += new KeyEventHandler(this.toolStripTextBox_FilePre_KeyUp);
             this.toolStripTextBox_Hour.Name = "toolStripTextBox_Hour";
-            this.toolStripTextBox_Hour.KeyDown += new KeyEventHandler(this.toolStripTextBox_Hour_KeyDown);
-            this.toolStripComboBox_Com.Name = "toolStripComboBox_Com";
-            this.toolStripComboBox_Com.SelectedIndexChanged += new EventHandler(this.toolStripComboBox_Com_SelectedIndexChanged);
-            this.toolStripComboBox_Com.KeyDown += new KeyEventHandler(this.toolStripComboBox_Com_KeyDown);
+            this.toolStripTextBox_Hour.AutoSize = false;
+            this.toolStripTextBox_Hour.Size = new System.Drawing.Size(150, 23);
+            this.toolStripTextBox_Hour.KeyUp += new KeyEventHandler(this.toolStripTextBox_Hour_KeyUp);
+            this.toolStripTextBox_Com.Name = "toolStripTextBox_Com";
+            this.toolStripTextBox_Com.AutoSize = false;
+            this.toolStripTextBox_Com.Size = new System.Drawing.Size(150, 23);
+            this.toolStripTextBox_Com.KeyUp += new KeyEventHandler(this.toolStripTextBox_Com_KeyUp);
             this.toolStripTextBox_IP.Name = "toolStripTextBox_IP";
-            this.toolStripTextBox_IP.KeyDown += new KeyEventHandler(this.toolStripTextBox_IP_KeyDown);
+            this.toolStripTextBox_IP.AutoSize = false;
+            this.toolStripTextBox_IP.Size = new System.Drawing.Size(150, 23);
+            this.toolStripTextBox_IP.KeyUp += new KeyEventHandler(this.toolStripTextBox_IP_KeyUp);
             // 
             // statusStrip1
             // 

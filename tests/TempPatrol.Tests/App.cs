@@ -163,9 +163,9 @@ namespace TempPatrol.Tests
                 Ui(() =>
                 {
                     if (type == 2) { ((ToolStripItem)F(Main, "uSBToolStripMenuItem")).PerformClick(); return; }
-                    var box = (ToolStripItem)F(Main, type == 0 ? "toolStripComboBox_Com" : "toolStripTextBox_IP");
+                    var box = (ToolStripItem)F(Main, type == 0 ? "toolStripTextBox_Com" : "toolStripTextBox_IP");
                     box.Text = address;
-                    Call(Main, type == 0 ? "toolStripComboBox_Com_KeyDown" : "toolStripTextBox_IP_KeyDown", box, new KeyEventArgs(Keys.Enter));
+                    Call(Main, type == 0 ? "toolStripTextBox_Com_KeyUp" : "toolStripTextBox_IP_KeyUp", box, new KeyEventArgs(Keys.Enter));
                 });
                 Assert.True(Wait(() => DataComm.type_change_flag < 0, 5));
                 Thread.Sleep(100);

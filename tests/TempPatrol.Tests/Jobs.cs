@@ -291,11 +291,13 @@ namespace TempPatrol.Tests
                     {
                         var item = (ToolStripItem)App.F(app.Main, box.Split(':')[0]);
                         item.Text = box.Split(':')[1];
-                        App.Call(app.Main, item.Name + "_KeyDown", item, new KeyEventArgs(Keys.Enter));
+                        App.Call(app.Main, item.Name + "_KeyUp", item, new KeyEventArgs(Keys.Enter));
                     }
                 });
                 app.Click("interval2ToolStripMenuItem");
                 app.Click("语言ToolStripMenuItem");
+                Assert.Equal(new[] { "Real-time Curve", "Axis Setup", "Acquisition" }, app.Ui(() => new[] { app.Chart.Text,
+                    ((Control)App.F(app.Chart, "groupBox1")).Text, ((ToolStripItem)App.F(app.Main, "实时采集ToolStripMenuItem")).Text }));
                 Assert.Equal(new[] { "En", "2", "3", "0", App.PortA, "127.0.0.1", "0", "./DataFiles", "tp" }, File.ReadAllLines("sysconfig.ini"));
                 GlobalVar.RecFilePre = DataComm.com_name = "";
                 GlobalVar.language = true;

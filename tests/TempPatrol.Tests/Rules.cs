@@ -194,9 +194,9 @@ namespace TempPatrol.Tests
                 Assert.True(Data_Acquisition.data_collect_start);
                 app.Ui(() =>
                 {
-                    var box = (ToolStripItem)App.F(app.Main, "toolStripComboBox_Com");
+                    var box = (ToolStripItem)App.F(app.Main, "toolStripTextBox_Com");
                     box.Text = "/tmp/tpt_none";
-                    App.Call(app.Main, "toolStripComboBox_Com_KeyDown", box, new KeyEventArgs(Keys.Enter));
+                    App.Call(app.Main, "toolStripTextBox_Com_KeyUp", box, new KeyEventArgs(Keys.Enter));
                 });
                 Assert.True(App.Wait(() => !DataComm.dev_conn_status, 10));
                 Assert.True(App.Wait(() => !Data_Acquisition.data_collect_start, 25));
