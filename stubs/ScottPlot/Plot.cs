@@ -117,7 +117,7 @@ namespace ScottPlot
             foreach (var t in xt) { var s = g.MeasureString(t.Text, TickFont); xh = Math.Max(xh, s.Height); xw = Math.Max(xw, s.Width); }
             float lh = g.MeasureString("Ag", LabelFont).Height;
             float left = 8 + yw + 6 + (YAxis.AxisLabel.Label.Length > 0 ? lh + 2 : 0);
-            float bottom = 6 + xh + 6 + (XAxis.AxisLabel.Label.Length > 0 ? lh + 2 : 0);
+            float bottom = 6 + xh + 6 + lh + 2;   // room for the axis title, given or not
             float top = 12, right = Math.Max(15, xw / 2 + 4);
             return new RectangleF(left, top, Math.Max(1, w - left - right), Math.Max(1, h - top - bottom));
         }
