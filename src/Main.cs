@@ -85,7 +85,6 @@ namespace TempPatrol
             local_language_init();
             wid_chart = new Wid_Chart();
             wid_chart.Show(dockPanel1);
-            status_update();
         }
 
         private void Main_FormClosing(object sender, FormClosingEventArgs e)
