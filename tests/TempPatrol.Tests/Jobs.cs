@@ -101,16 +101,28 @@ namespace TempPatrol.Tests
         [Fact]
         public void J08_chart_zooms_the_time_axis_takes_channel_names_and_saves_the_picture()
         {
-            app.Open(Files.Csv("long.csv", 30, false));
-            var plot = (Control)App.F(app.Chart, "formsPlot1");
-            int mark = (int)app.Curve("his_chart_para", "mark_interval");
-            app.Ui(() =>
+            GlobalVar.chart_para.curve_en[0] = false;
+            GlobalVar.chart_para.curve_str[1] = "Room";
+            try
             {
-                var below_data = new MouseEventArgs(MouseButtons.None, 0, plot.Width / 2, plot.Height - 3, 120);
-                App.Call(plot, "OnMouseMove", below_data);
-                App.Call(plot, "OnMouseWheel", below_data);
-            });
-            Assert.True((int)app.Curve("his_chart_para", "mark_interval") < mark);
+                app.Open(Files.Csv("long.csv", 30, false));
+                var plot = (Control)App.F(app.Chart, "formsPlot1");
+                int mark = (int)app.Curve("his_chart_para", "mark_interval");
+                app.Ui(() =>
+                {
+                    var below_data = new MouseEventArgs(MouseButtons.None, 0, plot.Width / 2, plot.Height - 3, 120);
+                    App.Call(plot, "OnMouseMove", below_data);
+                    App.Call(plot, "OnMouseWheel", below_data);
+                });
+                Assert.True((int)app.Curve("his_chart_para", "mark_interval") < mark);
+                // channel 1 is off, so the first curve is channel 2 and its legend carries channel 2's name
+                Assert.StartsWith("Room:", ((chartCurve[])App.F(app.Chart, "ChartCurve"))[0].SignalPlot.Label);
+            }
+            finally
+            {
+                GlobalVar.chart_para.curve_en[0] = true;
+                GlobalVar.chart_para.curve_str[1] = "CH2";
+            }
 
             var names = app.Modal<ChnName>("通道自定义名称ToolStripMenuItem");
             try

@@ -1722,24 +1722,24 @@ namespace TempPatrol
                         int index = ChartCurve[n].SignalPlot.GetPointNearestX(Crosshair.X).Item3;
                         double lable_val = ChartCurve[n].Values[index];
                         if (lable_val >= Single.MaxValue * 0.9)
-                            ChartCurve[n].SignalPlot.Label = GlobalVar.chart_para.curve_str[n] + ": --";
+                            ChartCurve[n].SignalPlot.Label = GlobalVar.chart_para.curve_str[ChartCurve[n].curve_index] + ": --";
                         else if ((lable_val > 3000) && (!DevInfo.file_universal_flag))
                         {
-                            ChartCurve[n].SignalPlot.Label = GlobalVar.chart_para.curve_str[n] + ": OL";
+                            ChartCurve[n].SignalPlot.Label = GlobalVar.chart_para.curve_str[ChartCurve[n].curve_index] + ": OL";
                         }
                         else if ((lable_val == -300) && (!DevInfo.file_universal_flag))
                         {
-                            ChartCurve[n].SignalPlot.Label = GlobalVar.chart_para.curve_str[n] + ": --";
+                            ChartCurve[n].SignalPlot.Label = GlobalVar.chart_para.curve_str[ChartCurve[n].curve_index] + ": --";
                         }
                         else
                         {
                             if (!DevInfo.file_universal_flag)
                             {
-                                ChartCurve[n].SignalPlot.Label = GlobalVar.chart_para.curve_str[n] + ":" + lable_val.ToString(DevInfo.dot_str[DevInfo.file_patorl_Dot]);
+                                ChartCurve[n].SignalPlot.Label = GlobalVar.chart_para.curve_str[ChartCurve[n].curve_index] + ":" + lable_val.ToString(DevInfo.dot_str[DevInfo.file_patorl_Dot]);
                             }
                             else
                             {
-                                ChartCurve[n].SignalPlot.Label = GlobalVar.chart_para.curve_str[n] + ":" + lable_val.ToString(DevInfo.dot_str[DevInfo.file_universal_dot[ChartCurve[n].curve_index]]);
+                                ChartCurve[n].SignalPlot.Label = GlobalVar.chart_para.curve_str[ChartCurve[n].curve_index] + ":" + lable_val.ToString(DevInfo.dot_str[DevInfo.file_universal_dot[ChartCurve[n].curve_index]]);
                             }
 
                         }
@@ -2260,7 +2260,7 @@ namespace TempPatrol
             n = listview_get_select();
             start_point = ChartCurve[0].SignalPlot.GetPointNearestX(vSpan.X1).Item3;
             start_point = his_chart_para.interaval_mux * start_point;
-            string ann_str = "通道号：" + GlobalVar.chart_para.curve_str[n] + "\n";
+            string ann_str = "通道号：" + GlobalVar.chart_para.curve_str[ChartCurve[n].curve_index] + "\n";
             ann_str += (("左边界:" + DevInfo.dt_file_all.Rows[start_point][2 + ChartCurve[n].curve_index].ToString()) + "," + (DevInfo.dt_file_all.Rows[start_point][1].ToString()) + "\n");
             end_point = ChartCurve[0].SignalPlot.GetPointNearestX(vSpan.X2).Item3;
             end_point = his_chart_para.interaval_mux * end_point;
