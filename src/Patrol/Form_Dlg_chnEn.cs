@@ -153,13 +153,14 @@ namespace TempPatrol
             char[] chn_index = ((Button)sender).Name.ToArray();
             chn = chn_index[13] - 0x30; //字符转换ASC码
             chn *= 10;
-            chn = chn_index[14] - 0x30;
+            chn += chn_index[14] - 0x30;
             if (result == DialogResult.OK)
             {
                 Color color = color_dlg.Color;
                 ((Button)sender).BackColor = color;
-                this.chn_color_val[chn + this.color_page * 32] = color;
+                this.chn_color_val[chn - 1 + this.color_page * 32] = color;
             }
+            color_dlg.Dispose();
         }
 
         private void button_color_ok_Click(object sender, EventArgs e)

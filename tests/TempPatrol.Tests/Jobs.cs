@@ -63,6 +63,24 @@ namespace TempPatrol.Tests
             Assert.True((bool)app.Curve("rt_curve_para", "status"));
             Assert.True((int)app.Curve("rt_curve_para", "cache_qty") >= 1);
             Assert.True(Near(((chartCurve)((Array)App.F(app.Chart, "ChartCurve")).GetValue(0)).Values[0], 21));
+
+            // 100 s marks at 0.5 s a row: the live chart draws every 2nd row (CH1 = row number)
+            Action<int> add = i => DevInfo.dt_file_all.Rows.Add(new object[] { i + 1, Files.T0.AddSeconds(i / 2.0) }.Concat(Enumerable.Repeat((object)(float)i, 8)).ToArray());
+            Func<int, double> drawn = i => ((chartCurve[])App.F(app.Chart, "ChartCurve"))[0].Values[i];
+            app.Ui(() =>
+            {
+                DevInfo.dt_file_all.Rows.Clear();
+                for (int i = 0; i < 2500; i++) add(i);
+                App.Call(app.Chart, "btn_axis_set_Click", null, EventArgs.Empty);   // 编辑
+                ((NumericUpDown)App.F(app.Chart, "numericUpDown_axis_mux")).Value = 100;
+                App.Call(app.Chart, "btn_axis_set_Click", null, EventArgs.Empty);   // 确定
+            });
+            Assert.Equal(new double[] { 500, 502 }, new[] { drawn(0), drawn(1) });
+            add(2500);
+            GlobalVar.g_sendMessage(GlobalVar.Chart_handler, message.MEM_REC_UPDATE_CMD, "update");
+            Assert.Equal(2500, drawn(1000));
+            GlobalVar.g_sendMessage(GlobalVar.Chart_handler, message.MEM_CHAR_UPDATE_EN, "en");
+            Assert.Equal(502, drawn(1));
         }
 
         [Theory]
@@ -117,12 +135,23 @@ namespace TempPatrol.Tests
                 Assert.True((int)app.Curve("his_chart_para", "mark_interval") < mark);
                 // channel 1 is off, so the first curve is channel 2 and its legend carries channel 2's name
                 Assert.StartsWith("Room:", ((chartCurve[])App.F(app.Chart, "ChartCurve"))[0].SignalPlot.Label);
+                app.Ui(() => { DevInfo.dt_file_all.Rows[0]["CH2"] = 17f; ((ToolStripItem)App.F(app.Chart, "最佳纵坐标ToolStripMenuItem")).PerformClick(); });
+                Assert.True(app.Ui(() => ((ScottPlot.FormsPlot)plot).Plot.GetAxisLimits().YMin) <= 17);   // the lowest reading stays in view
             }
             finally
             {
                 GlobalVar.chart_para.curve_en[0] = true;
                 GlobalVar.chart_para.curve_str[1] = "CH2";
             }
+
+            // 8000 rows 10 s apart: at 2000 s marks (rows 3000-5000 in view) every 2nd row is drawn, from row 1000 on
+            app.Open(Files.Csv("8000.csv", 8000, false));
+            app.Ui(() => { App.Call(app.Chart, "Chart_change_mark", 2000, 0.0); ((ToolStripItem)App.F(app.Chart, "区域分析ToolStripMenuItem")).PerformClick(); });
+            string span = app.Ui(() => ((ScottPlot.Plottable.Annotation)App.F(app.Chart, "Ann")).Label);
+            Assert.InRange(float.Parse(span.Split('\n')[1].Split(':', ',')[1]), 3021.5f, 5021.5f);   // CH1 at the span's left edge: a row in view
+            var bar = (HScrollBar)App.F(app.Chart, "hScrollBar1");
+            app.Ui(() => App.Call(app.Chart, "hScrollBar1_Scroll", bar, new ScrollEventArgs(ScrollEventType.ThumbPosition, bar.Value = 400)));   // to row 800
+            Assert.InRange((int)app.Curve("his_chart_para", "cache_index_in_dt"), 0, 800);
 
             var names = app.Modal<ChnName>("通道自定义名称ToolStripMenuItem");
             try
@@ -151,6 +180,7 @@ namespace TempPatrol.Tests
         public void J09_peak_analysis_gives_max_min_peak_and_average()
         {
             app.Open(Files.Csv("peak.csv", 3, false));
+            app.Ui(() => { DevInfo.dt_file_all.Rows[0]["CH1"] = 21.499998f; DevInfo.dt_file_all.Rows[2]["CH1"] = 23.500002f; });   // shown as 21.5, 23.5
             var dlg = app.Modal<peak_analyse>("最值分析ToolStripMenuItem");
             try
             {
@@ -166,6 +196,10 @@ namespace TempPatrol.Tests
                     ((ToolStripItem)App.F(dlg, "计算平均值ToolStripMenuItem")).PerformClick();
                 });
                 Assert.Equal("平均值是：22.5", app.Answer("MessageBoxForm", DialogResult.OK));
+                app.Later(() => ((ToolStripItem)App.F(dlg, "保存成CSV文件ToolStripMenuItem")).PerformClick());
+                var save = app.Top("DialogForm");
+                app.Later(() => { save.ActiveControl.Text = "/proc/peak.csv"; ((Button)save.AcceptButton).PerformClick(); });   // a folder that takes no files
+                Assert.Equal("保存失败！", app.Answer("MessageBoxForm", DialogResult.OK));
             }
             finally { app.Ui(dlg.Close); }
         }

@@ -47,9 +47,9 @@ namespace TempPatrol.winform
                     {
                         maxVal = DevInfo.dt_file_all.AsEnumerable().Max(dr => dr.Field<float>(ch));
                         if (maxVal >= 3.0625411197467597e+38)
-                            maxRow = DevInfo.dt_file_all.Select(ch + ">" + 3.0625411197467597e+38.ToString())[0];
+                            maxRow = DevInfo.dt_file_all.AsEnumerable().First(dr => dr.Field<float>(ch) > 3.0625411197467597e+38);
                         else
-                            maxRow = DevInfo.dt_file_all.Select(ch + "=" + maxVal)[0];
+                            maxRow = DevInfo.dt_file_all.AsEnumerable().First(dr => dr.Field<float>(ch) == maxVal);
                     }
                     string timeStr = Convert.ToDateTime(maxRow["SampleTime"]).ToString("yyyy-MM-dd HH:mm:ss.f");
 
@@ -65,9 +65,9 @@ namespace TempPatrol.winform
                     {
                         minVal = DevInfo.dt_file_all.AsEnumerable().Min(dr => dr.Field<float>(ch));
                         if (minVal >= 3.0625411197467597e+38)
-                            minRow = DevInfo.dt_file_all.Select(ch + ">" + 3.0625411197467597e+38.ToString())[0];
+                            minRow = DevInfo.dt_file_all.AsEnumerable().First(dr => dr.Field<float>(ch) > 3.0625411197467597e+38);
                         else
-                            minRow = DevInfo.dt_file_all.Select(ch + "=" + minVal)[0];
+                            minRow = DevInfo.dt_file_all.AsEnumerable().First(dr => dr.Field<float>(ch) == minVal);
                     }
                     timeStr = Convert.ToDateTime(minRow["SampleTime"]).ToString("yyyy-MM-dd HH:mm:ss.f");
 
@@ -132,32 +132,37 @@ namespace TempPatrol.winform
                 dialog.Filter = "CSV File|*.CSV";
                 if (dialog.ShowDialog() == DialogResult.OK)
                 {
-                    FileStream fs = new FileStream(dialog.FileName, FileMode.Create, FileAccess.Write);
-                    StreamWriter sw = new StreamWriter(fs, Encoding.Default);
-                    string data = Column1.HeaderText + "," + Column2.HeaderText + "," + Column3.HeaderText + "," + Column4.HeaderText + "," +
-                        Column5.HeaderText + "," + Column6.HeaderText + "," + Column7.HeaderText + "," + Column8.HeaderText;
-                    sw.WriteLine(data);
-
-                    for (int k = 0; k < table.Rows.Count; k++)
+                    using (FileStream fs = new FileStream(dialog.FileName, FileMode.Create, FileAccess.Write))
+                    using (StreamWriter sw = new StreamWriter(fs, Encoding.Default))
                     {
-                        data = "";
-                        for (int j = 0; j < 8; j++)
-                        {
-                            data += Convert.ToString(table.Rows[k][j]);
-                            if (j < 7)
-                            {
-                                data += ",";
-                            }
-                        }
+                        string data = Column1.HeaderText + "," + Column2.HeaderText + "," + Column3.HeaderText + "," + Column4.HeaderText + "," +
+                            Column5.HeaderText + "," + Column6.HeaderText + "," + Column7.HeaderText + "," + Column8.HeaderText;
                         sw.WriteLine(data);
+
+                        for (int k = 0; k < table.Rows.Count; k++)
+                        {
+                            data = "";
+                            for (int j = 0; j < 8; j++)
+                            {
+                                data += Convert.ToString(table.Rows[k][j]);
+                                if (j < 7)
+                                {
+                                    data += ",";
+                                }
+                            }
+                            sw.WriteLine(data);
+                        }
+                        sw.Close();
+                        fs.Close();
                     }
-                    sw.Close();
-                    fs.Close();
                 }
             }
             catch
             {
-                ;
+                if (GlobalVar.language == false)
+                    MessageBox.Show("Save failed!");
+                else
+                    MessageBox.Show("保存失败！");
             }
 
             Environment.CurrentDirectory = GlobalVar.CurrentDirectory;

@@ -740,7 +740,7 @@ namespace TempPatrol
             }
             label3.Text = his_chart_para.sample_interval.ToString();
 
-            his_chart_para.his_end = his_start.AddSeconds(sampenterval * DevInfo.dt_file_all.Rows.Count - 1);
+            his_chart_para.his_end = his_start.AddSeconds(sampenterval * (DevInfo.dt_file_all.Rows.Count - 1));
             if (his_chart_para.his_data_total <= frame_max_dataNum)
             {
                 //数据量不超过最大限制，全部绘出，倍频为1
@@ -881,7 +881,7 @@ namespace TempPatrol
             //实时曲线从线程刷新函数获取采样时间
             his_chart_para.sample_interval = rt_curve_para.sample_interval;
             his_chart_para.interaval_mux = rt_curve_para.interaval_mux;
-            his_chart_para.his_end = his_start.AddSeconds(rt_curve_para.sample_interval * DevInfo.dt_file_all.Rows.Count - 1);
+            his_chart_para.his_end = his_start.AddSeconds(rt_curve_para.sample_interval * (DevInfo.dt_file_all.Rows.Count - 1));
             his_chart_para.mark_interval = rt_curve_para.mark_interval; //保持时间一致
 
 
@@ -945,8 +945,8 @@ namespace TempPatrol
         {
             double value = input - 5;
 
-            // 使用Ceiling函数向上取整，然后乘以10
-            int result = (int)Math.Ceiling(value / 10.0) * 10;
+            // 使用Floor函数向下取整，然后乘以10
+            int result = (int)Math.Floor(value / 10.0) * 10;
 
             return result;
         }
@@ -968,7 +968,7 @@ namespace TempPatrol
                 if (start_x_time > his_chart_para.his_end)
                     start_x_time = his_chart_para.his_end;
 
-                int start_endsec = Convert.ToInt32(tSpan.TotalSeconds / his_chart_para.sample_interval);
+                int start_endsec = Convert.ToInt32(start_x_time.Subtract(his_chart_para.his_start).TotalSeconds / his_chart_para.sample_interval);
                 if ((start_endsec + frame_max_dataNum * new_mux) < his_chart_para.his_data_total)
                 {
                     start_points = start_points_s - frame_max_dataNum * new_mux;
@@ -1028,7 +1028,7 @@ namespace TempPatrol
             int start_points_s = Convert.ToInt32(tSpan.TotalSeconds / his_chart_para.sample_interval);
             int start_points = 0;
             //判断缓存区数据是否满足绘图，如果不满足就重载
-            if (start_points_s * his_chart_para.interaval_mux < his_chart_para.cache_index_in_dt)
+            if (start_points_s < his_chart_para.cache_index_in_dt)
             {
                 reload_flag = true;
                 if (start_points_s > frame_max_dataNum * his_chart_para.interaval_mux)
@@ -1048,7 +1048,7 @@ namespace TempPatrol
                     start_x_time = his_chart_para.his_start;
                 tSpan = start_x_time.Subtract(his_chart_para.his_start);
                 start_points_s = Convert.ToInt32(tSpan.TotalSeconds / his_chart_para.sample_interval);
-                if ((start_points_s * his_chart_para.interaval_mux) >= (his_chart_para.cache_index_in_dt + (his_chart_para.cache_qty * his_chart_para.interaval_mux)))
+                if (start_points_s >= (his_chart_para.cache_index_in_dt + (his_chart_para.cache_qty * his_chart_para.interaval_mux)))
                 {
                     reload_flag = true;
                     if (start_points_s > 2 * frame_max_dataNum * his_chart_para.interaval_mux)
@@ -1239,7 +1239,7 @@ namespace TempPatrol
             leg = formsPlot1.Plot.Legend();
 
             int k = 0; //指向缓冲区 
-            for (i = this.rt_curve_para.cache_index_in_dt; i < DevInfo.dt_file_all.Rows.Count; i++)
+            for (i = this.rt_curve_para.cache_index_in_dt; i < DevInfo.dt_file_all.Rows.Count; i += this.rt_curve_para.interaval_mux)
             {
                 for (j = 0; j < rt_curve_para.vaild_cnt; j++)
                 {
@@ -1517,7 +1517,7 @@ namespace TempPatrol
                     for (i = 0; i < SignalPlot_n; i++)
                     {
                         n = ChartCurve[i].curve_index;
-                        ChartCurve[i].Values[k] = Convert.ToDouble(DevInfo.dt_file_all.Rows[k][n + 2]);
+                        ChartCurve[i].Values[k / rt_curve_para.interaval_mux] = Convert.ToDouble(DevInfo.dt_file_all.Rows[k][n + 2]);
                     }
                 }
                 startDataTime = Convert.ToDateTime(DevInfo.dt_file_all.Rows[0][1]);
@@ -1533,11 +1533,12 @@ namespace TempPatrol
                     for (i = 0; i < SignalPlot_n; i++)
                     {
                         n = ChartCurve[i].curve_index;
-                        ChartCurve[i].Values[k - j] = Convert.ToDouble(DevInfo.dt_file_all.Rows[k][n + 2]);
+                        ChartCurve[i].Values[(k - j) / rt_curve_para.interaval_mux] = Convert.ToDouble(DevInfo.dt_file_all.Rows[k][n + 2]);
                     }
                 }
                 startDataTime = Convert.ToDateTime(DevInfo.dt_file_all.Rows[j][1]);
-                rt_curve_para.cache_qty = frame_max_dataNum * rt_curve_para.interaval_mux; //待绘数据量
+                rt_curve_para.cache_index_in_dt = j;
+                rt_curve_para.cache_qty = frame_max_dataNum; //待绘数据量
             }
             for (j = 0; j < rt_curve_para.vaild_cnt; j++)
             {
@@ -1605,7 +1606,7 @@ namespace TempPatrol
             //读取上次绘图位置
             if (rt_curve_para.status == false) return;
 
-            int start_point = (rt_curve_para.cache_index_in_dt + rt_curve_para.cache_qty) * step;
+            int start_point = rt_curve_para.cache_index_in_dt + rt_curve_para.cache_qty * step;
             if (start_point < DevInfo.dt_file_all.Rows.Count)
             {
                 int overlap_dot = Convert.ToInt32((rt_curve_para.mark_interval * 10 / rt_curve_para.sample_interval) / rt_curve_para.interaval_mux);
@@ -1751,7 +1752,7 @@ namespace TempPatrol
             {
                 if (DevInfo.file_universal_flag)
                 {
-                    double zoom_move = (e.Y - previousLocation.Y) / formsPlot1.Plot.Height;
+                    double zoom_move = (double)(e.Y - previousLocation.Y) / formsPlot1.Plot.Height;
                     previousLocation = e.Location;
                     double limitsYMax1, limitsYMin1;
                     if (listView1.SelectedItems.Count <= 1)
@@ -2004,6 +2005,7 @@ namespace TempPatrol
                     rt_chart_en_reload();
                 }
             }
+            en1.Dispose();
         }
 
         private void btn_chn_name_Click(object sender, EventArgs e)
@@ -2259,11 +2261,11 @@ namespace TempPatrol
             int n;
             n = listview_get_select();
             start_point = ChartCurve[0].SignalPlot.GetPointNearestX(vSpan.X1).Item3;
-            start_point = his_chart_para.interaval_mux * start_point;
+            start_point = his_chart_para.cache_index_in_dt + his_chart_para.interaval_mux * start_point;
             string ann_str = "通道号：" + GlobalVar.chart_para.curve_str[ChartCurve[n].curve_index] + "\n";
             ann_str += (("左边界:" + DevInfo.dt_file_all.Rows[start_point][2 + ChartCurve[n].curve_index].ToString()) + "," + (DevInfo.dt_file_all.Rows[start_point][1].ToString()) + "\n");
             end_point = ChartCurve[0].SignalPlot.GetPointNearestX(vSpan.X2).Item3;
-            end_point = his_chart_para.interaval_mux * end_point;
+            end_point = his_chart_para.cache_index_in_dt + his_chart_para.interaval_mux * end_point;
             ann_str += (("右边界:" + (DevInfo.dt_file_all.Rows[end_point][2 + ChartCurve[n].curve_index]).ToString()) + "," + (DevInfo.dt_file_all.Rows[end_point][1].ToString()) + "\n");
 
             int max_n, min_n;
