@@ -140,18 +140,19 @@ namespace TempPatrol
 
         public static void alarm_para_init()
         {
+            System.IO.FileStream fs = null;
             try
             {
                 if (System.IO.File.Exists("alarm_para.ini"))
                 {
-                    System.IO.FileStream fs = new System.IO.FileStream("alarm_para.ini", System.IO.FileMode.Open);
+                    fs = new System.IO.FileStream("alarm_para.ini", System.IO.FileMode.Open);
                     System.IO.StreamReader reader = new System.IO.StreamReader(fs, Encoding.Default);
                     string tmpstr;
 
-                    for (int i = 0; i < 128; i++)
+                    for (int i = 0; i < Patrol_Max_Chn; i++)
                     {
                         tmpstr = reader.ReadLine();
-                        string[] para = tmpstr.Split(',');
+                        string[] para = (tmpstr ?? "").Split(',');
                         if (para.Length == 5)
                         {
                             alarm_para.enable[i] = System.Convert.ToBoolean(para[0]);
@@ -169,7 +170,7 @@ namespace TempPatrol
                     fs.Close();
                 }
             }
-            catch { }
+            catch { fs?.Close(); }
 
         }
 
@@ -185,7 +186,7 @@ namespace TempPatrol
                 System.IO.FileStream fs = new System.IO.FileStream("alarm_para.ini", System.IO.FileMode.Create);
                 System.IO.StreamWriter writer = new System.IO.StreamWriter(fs, Encoding.Default);
                 string wstr;
-                for (int i = 0; i < 128; i++)
+                for (int i = 0; i < Patrol_Max_Chn; i++)
                 {
                     wstr = "";
                     wstr += alarm_para.enable[i].ToString() + ',';
@@ -294,11 +295,12 @@ namespace TempPatrol
 
         public static void chart_para_init()
         {
+            System.IO.FileStream fs = null;
             try
             {
                 if (System.IO.File.Exists("chart_para.ini"))
                 {
-                    System.IO.FileStream fs = new System.IO.FileStream("chart_para.ini", System.IO.FileMode.Open);
+                    fs = new System.IO.FileStream("chart_para.ini", System.IO.FileMode.Open);
                     System.IO.StreamReader reader = new System.IO.StreamReader(fs, Encoding.Default);
                     string tmpstr = reader.ReadLine();
                     string[] Str_Arr = tmpstr.Split(',');
@@ -354,6 +356,7 @@ namespace TempPatrol
             }
             catch
             {
+                fs?.Close();
                 chart_para.curve_en[0] = true;
             }
 

@@ -184,7 +184,10 @@ namespace TempPatrol
             dialog.InitialDirectory = new DirectoryInfo(GlobalVar.WorkDirectory).FullName;
             dialog.Filter = "CSV File|*.CSV";
             if (dialog.ShowDialog() == DialogResult.OK)
-                FileCtrl.File_CSV_Save(dialog.FileName).Wait();
+            {
+                try { FileCtrl.File_CSV_Save(dialog.FileName).Wait(); }
+                catch (Exception ex) { MessageBox.Show((GlobalVar.language ? "保存失败: " : "Save failed: ") + ex.GetBaseException().Message); }
+            }
         }
 
         //曲线图片(1.png)作为打印内容
@@ -194,6 +197,7 @@ namespace TempPatrol
             Image image = Image.FromStream(new MemoryStream(File.ReadAllBytes("1.png")));
             PrintDocument document = new PrintDocument();
             document.PrintPage += (s, ev) => { ev.Graphics.DrawImage(image, ev.MarginBounds); };
+            document.Disposed += (s, ev) => image.Dispose();
             return document;
         }
 
@@ -204,6 +208,7 @@ namespace TempPatrol
                 PrintPreviewDialog dialog = new PrintPreviewDialog();
                 dialog.Document = print_document();
                 dialog.ShowDialog();
+                dialog.Document.Dispose();
             }
             catch (Exception ex) { MessageBox.Show(ex.Message); }
         }
@@ -216,6 +221,7 @@ namespace TempPatrol
                 dialog.Document = print_document();
                 if (dialog.ShowDialog() == DialogResult.OK)
                     dialog.Document.Print();
+                dialog.Document.Dispose();
             }
             catch (Exception ex) { MessageBox.Show(ex.Message); }
         }

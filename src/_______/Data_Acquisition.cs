@@ -459,7 +459,7 @@ namespace TempPatrol
             bool b = false;
             if (!DataComm.dev_conn_status)
             {
-                if ((DateTime.Now - dt_disconnect).Seconds > 15)
+                if ((DateTime.Now - dt_disconnect).TotalSeconds > 15)
                 {
                     b = true;
                 }
@@ -554,7 +554,12 @@ namespace TempPatrol
                                 DevInfo.dt_file_all.Rows.Add(dr);
                             }
 
-                            write_CSV(dr);
+                            try { write_CSV(dr).Wait(); }
+                            catch
+                            {
+                                data_acquistion_stop();
+                                MessageBox.Show(GlobalVar.language ? "记录文件写入失败, 记录已停止!" : "Record file write failed, recording stopped!");
+                            }
                         }
 
                         //广播消息，用来更新显示列表

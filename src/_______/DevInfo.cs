@@ -186,7 +186,7 @@ namespace TempPatrol
                                 }
                                 else
                                 {
-                                    dr[2 + j] = d.ToString(DevInfo.dot_str[DevInfo.dev_universal_dot[j] % 10]);
+                                    dr[2 + j] = d.ToString(DevInfo.dot_str[DevInfo.file_universal_dot[j] % 10]);
                                 }
                             }
                             catch

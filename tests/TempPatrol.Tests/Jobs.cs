@@ -49,7 +49,13 @@ namespace TempPatrol.Tests
         {
             app.Link(0, App.PortA);
             app.Click("开始ToolStripMenuItem");
-            try { Assert.True(App.Wait(() => DevInfo.dt_file_all.Rows.Count >= 3, 10)); }
+            try
+            {
+                Assert.True(App.Wait(() => DevInfo.dt_file_all.Rows.Count >= 3, 10));
+                using (File.Open(Data_Acquisition.FileRecordName, FileMode.Open, FileAccess.Read, FileShare.None))   // a row that can't be written stops and tells
+                    Assert.Equal("记录文件写入失败, 记录已停止!", app.Answer("MessageBoxForm", DialogResult.OK));
+                Assert.False(Data_Acquisition.data_collect_start);
+            }
             finally { app.Click("停止ToolStripMenuItem"); }
             Assert.Equal(Path.GetFullPath("DataFiles"), Path.GetDirectoryName(Data_Acquisition.FileRecordName));
             var lines = File.ReadAllLines(Data_Acquisition.FileRecordName);
@@ -70,9 +76,11 @@ namespace TempPatrol.Tests
         [InlineData("saved.csv", 2, 3276.7)]         // the File_CSV_Save layout
         [InlineData("wt220.bin", 10, 3.4028235E+38)]
         [InlineData("usb.dat", 2, 23.5)]
+        [InlineData("sparse.csv", 3, 3.4028235E+38)]   // channels 1 and 3 only: CH2 has no value
         public void J06_open_csv_and_import_fill_the_table_and_show_the_history_chart(string name, int chn, double ch2_row2)
         {
-            string file = name == "wt220.bin" ? Files.Bin(name) : name == "usb.dat" ? Files.Usb(name) : Files.Csv(name, 3, name == "rec.csv");
+            string file = name == "wt220.bin" ? Files.Bin(name) : name == "usb.dat" ? Files.Usb(name) : Files.Csv(name, 3, name != "saved.csv");
+            if (name == "sparse.csv") File.WriteAllText(file, File.ReadAllText(file).Replace("CH01,CH02", "U1-01,U1-03"));
             app.Open(file);
             var dt = DevInfo.dt_file_all;
             Assert.Equal(3, dt.Rows.Count);
@@ -80,6 +88,7 @@ namespace TempPatrol.Tests
             Assert.Equal(Files.T0, Convert.ToDateTime(dt.Rows[0][1]));
             Assert.Equal(new[] { 21.5f, 22.5f, 23.5f }, dt.Rows.Cast<DataRow>().Select(r => Convert.ToSingle(r[2])));
             Assert.Equal((float)ch2_row2, Convert.ToSingle(dt.Rows[1][3]));
+            if (name == "sparse.csv") Assert.Equal(24.5f, Convert.ToSingle(dt.Rows[2][4]));
             Assert.True((bool)app.Curve("his_chart_para", "status"));
             Assert.Equal(3, (int)app.Curve("his_chart_para", "his_data_total"));
         }
@@ -89,13 +98,19 @@ namespace TempPatrol.Tests
         {
             app.Link(0, App.PortA);   // a PZ1000 (not universal) is connected while universal data (WT220, V) is saved
             app.Open(Files.Bin("src.bin"));
+            DevInfo.dt_file_all.Rows[1][1] = Files.T0.AddMilliseconds(500);   // a 0.5 s interval keeps its milliseconds
             var before = DevInfo.dt_file_all.Rows.Cast<DataRow>().Select(r => string.Join(",", r.ItemArray)).ToArray();
             await FileCtrl.File_CSV_Save(Path.GetFullPath("out.csv"));
             Assert.StartsWith(",通道名,CH1,CH2,", File.ReadLines("out.csv").First());
             app.Open(Path.GetFullPath("out.csv"));
             Assert.Equal(before, DevInfo.dt_file_all.Rows.Cast<DataRow>().Select(r => string.Join(",", r.ItemArray)));
+            Assert.Equal(Files.T0.AddMilliseconds(500), DevInfo.dt_file_all.Rows[1][1]);
             Assert.True(DevInfo.file_universal_flag);
             Assert.Equal(new[] { "V", "V" }, DevInfo.file_universal_UINT.Take(2).Select(u => DevInfo.unit_str[u]));
+            FileCtrl.csv_save_done = false;
+            using (File.Open("out.csv", FileMode.Open, FileAccess.Read, FileShare.None))   // a locked file: the save fails, not done
+                await Assert.ThrowsAsync<IOException>(() => FileCtrl.File_CSV_Save(Path.GetFullPath("out.csv")));
+            Assert.False(FileCtrl.csv_save_done);
         }
 
         [Fact]

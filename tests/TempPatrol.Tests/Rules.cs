@@ -220,6 +220,17 @@ namespace TempPatrol.Tests
             File.WriteAllText("short.csv", ",通道名,CH1,CH2\n℃,类型,K,K\n序号,时间,CH01,CH02\n1,2024-05-01 08:00:00,21.5\n");
             app.Open(Path.GetFullPath("short.csv"));   // a row shorter than the head: not shown
             Assert.False(FileCtrl.csv_file_done);
+            File.AppendAllText("short.csv", "");   // and the file is closed again
+            File.WriteAllText("head.csv", ",通道名,CH1,CH2\n℃,类型,K,K\n序号,时间,CH01\n");   // a head shorter than the channels
+            app.Open(Path.GetFullPath("head.csv"));
+            File.WriteAllText("head.csv", "");   // closed again; and an empty file does not end the program
+            Exception lost = null;
+            UnhandledExceptionEventHandler h = (s, e) => lost = (Exception)e.ExceptionObject;
+            AppDomain.CurrentDomain.UnhandledException += h;
+            try { app.Open(Path.GetFullPath("head.csv")); }
+            finally { AppDomain.CurrentDomain.UnhandledException -= h; }
+            Assert.Null(lost);
+            Assert.False(FileCtrl.csv_file_done);
             File.WriteAllBytes("short.dat", new byte[140]);   // a USB file needs more than 140 bytes
             app.Open(Path.GetFullPath("short.dat"));
             Assert.False(FileCtrl.csv_file_done);

@@ -207,6 +207,7 @@ namespace TempPatrol
                         var chn_a = Convert.ToInt32(splited[i].Substring(1, chn_x - 1)) * 10 - 10;
                         chn_a += Convert.ToInt32(splited[i].Substring(chn_x + 1, splited[i].Length - chn_x - 1));
                         chn_ctrl[chn_a - 1] = true;
+                        if (DevInfo.file_patrol_chn < chn_a) DevInfo.file_patrol_chn = chn_a;  //通道不连续时, 通道数取最大通道号
                     }
                 }
                 else
@@ -322,10 +323,10 @@ namespace TempPatrol
             var i = strLine.ToString().Split(',');
             if (i.Length == 1)
             {
+                sr.Close();
+                fs.Close();
                 if (i[0].Contains("文件信息") || i[0].Contains("File info") || i[0].Contains("File Info"))
                 {
-                    sr.Close();
-                    fs.Close();
                     WT210_OpenCSV_data(csv_file_name);
                 }
             }
@@ -384,7 +385,12 @@ namespace TempPatrol
                 strLine = sr.ReadLine();
                 var splited = strLine.ToString().Split(',');
                 int num = splited.Length;
-                if (num != (patrol_chn + 2)) return;
+                if (num != (patrol_chn + 2))
+                {
+                    sr.Close();
+                    fs.Close();
+                    return;
+                }
 
                 bool first_flag = true;
                 while ((strLine = sr.ReadLine()) != null)
@@ -412,7 +418,12 @@ namespace TempPatrol
                     }
                     for (j = 0; j < num; j++)
                     {
-                        if (val.Count() <= j) return;
+                        if (val.Count() <= j)
+                        {
+                            sr.Close();
+                            fs.Close();
+                            return;
+                        }
                         if (val[j] == "断耦" || val[j] == "Disconnect" || val[j] == "OL")
                         {
                             dr[j] = 3276.7;
@@ -463,7 +474,7 @@ namespace TempPatrol
                 }
                 csv_file_name = fileName;
                 csv_file_done = false;
-                csv_thread = new Thread(CSVfile_reload_Func);
+                csv_thread = new Thread(() => { try { CSVfile_reload_Func(); } catch { } });  //空文件、缺行等读取异常: 不结束程序, 不显示
                 csv_thread.Start();
             }
             catch
@@ -475,9 +486,10 @@ namespace TempPatrol
 
         public static async Task File_CSV_Save(string fileName)
         {
+            FileStream fs = null;
             try
             {
-                FileStream fs = new FileStream(fileName, FileMode.Create, FileAccess.Write);
+                fs = new FileStream(fileName, FileMode.Create, FileAccess.Write);
                 StreamWriter sw = new StreamWriter(fs, System.Text.Encoding.Default);
                 string data = ",";
                 if (GlobalVar.language) data += "通道名";
@@ -580,7 +592,7 @@ namespace TempPatrol
                 for (int i = 0; i < DevInfo.dt_file_all.Rows.Count; i++)
                 {
                     data = (i + 1).ToString() + ",";
-                    data += DevInfo.dt_file_all.Rows[i][1].ToString() + '\t';
+                    data += Convert.ToDateTime(DevInfo.dt_file_all.Rows[i][1]).ToString("yyyy-MM-dd HH:mm:ss.fff") + '\t';
                     for (int j = 0; j < DevInfo.file_patrol_chn; j++)
                     {
                         data = data + "," + DevInfo.dt_file_all.Rows[i][j + 2].ToString();
@@ -593,17 +605,19 @@ namespace TempPatrol
             }
             catch
             {
-
+                fs?.Close();
+                throw;
             }
             csv_save_done = true;
         }
 
         public static async Task WT220_bin_import(string fileName)
         {
+            FileStream fs = null;
             try
             {
 
-                FileStream fs = new FileStream(fileName, FileMode.Open, FileAccess.Read);
+                fs = new FileStream(fileName, FileMode.Open, FileAccess.Read);
                 BinaryReader reader = new BinaryReader(fs);
                 byte[] dataLine = reader.ReadBytes(4);
                 if ((((ushort)dataLine[3] == 87) && ((ushort)dataLine[2] == 84) && ((ushort)dataLine[1] == 2) && ((ushort)dataLine[0] == 0x20))
@@ -659,7 +673,7 @@ namespace TempPatrol
                             //序号
                             dr[0] = (i + 1).ToString();
                             //时间
-                            dr[1] = dateTime.AddMilliseconds(i * period);
+                            dr[1] = dateTime.AddMilliseconds((double)i * period);
                             //数值
                             for (j = 0; j < items_num; j++)
                             {
@@ -686,7 +700,7 @@ namespace TempPatrol
             }
             catch
             {
-
+                fs?.Close();
             }
             csv_file_done = true;
         }
@@ -696,9 +710,10 @@ namespace TempPatrol
             FileInfo f = new FileInfo(fileName);
             if (f.Length > 140)
             {
+                FileStream fs = null;
                 try
                 {
-                    FileStream fs = new FileStream(fileName, FileMode.Open, FileAccess.Read);
+                    fs = new FileStream(fileName, FileMode.Open, FileAccess.Read);
                     BinaryReader reader = new BinaryReader(fs);
                     byte[] dataLine = new byte[10];
 
@@ -781,7 +796,7 @@ namespace TempPatrol
                 }
                 catch
                 {
-
+                    fs?.Close();
                 }
                 csv_file_done = true;
             }
