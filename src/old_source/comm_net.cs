@@ -454,7 +454,7 @@ namespace TempPatrol
             {
                 master.WriteMultipleRegisters(1, (ushort)(board * 160 + 0x2000), pdat);// 保持型继电器模式
             }
-            catch { }
+            catch { return false; }
 
             for (int i = 0; i < 80; i++)
                 pdat[i] = DataComm.DataComm_Event_data[i + 80];
@@ -462,7 +462,7 @@ namespace TempPatrol
             {
                 master.WriteMultipleRegisters(1, (ushort)(board * 160 + 0x2000 + 80), pdat);// 保持型继电器模式
             }
-            catch { }
+            catch { return false; }
 
             ret = true;
 

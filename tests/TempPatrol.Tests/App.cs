@@ -48,7 +48,7 @@ namespace TempPatrol.Tests
     }
 
     /// <summary>One program for all tests: a temp working folder, the stand-in (PZ1000, 8 channels: serial slave 1
-    /// and 2 on PortA, slave 1 on PortA2, TCP 127.0.0.1 and 127.0.0.2, HID), then Program.Main on its own STA thread.</summary>
+    /// and 2 on PortA, slaves 1 and 2 on PortA2, TCP 127.0.0.1 and 127.0.0.2, HID), then Program.Main on its own STA thread.</summary>
     public sealed class App : IDisposable
     {
         public const string PortA = "/tmp/tpt_a", PortF = "/tmp/tpt_f", Hid = "127.0.0.1:5029";
@@ -74,7 +74,7 @@ namespace TempPatrol.Tests
             File.WriteAllText(Path.Combine(Dir, "sysconfig.ini"), "Zh\n0\n1\n0\n" + PortA + "\n127.0.0.1\n0\n./DataFiles\n\n");
             Environment.CurrentDirectory = Dir;
             Environment.SetEnvironmentVariable("TEMPPATROL_HID", Hid);
-            dev = new Stand("--model PZ1000 --chn 8 --serial " + PortA + ":1,2 --serial " + PortA + "2 --tcp 127.0.0.1:502 --tcp 127.0.0.2:502 --hid " + Hid);
+            dev = new Stand("--model PZ1000 --chn 8 --serial " + PortA + ":1,2 --serial " + PortA + "2:1,2 --tcp 127.0.0.1:502 --tcp 127.0.0.2:502 --hid " + Hid);
             MethodInfo main = typeof(Main).Assembly.GetType("TempPatrol.Program").GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static);
             ui = new Thread(() => main.Invoke(null, null));
             ui.SetApartmentState(ApartmentState.STA);

@@ -3,6 +3,8 @@ using System.Data;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using TempPatrol.winform;
@@ -42,6 +44,12 @@ namespace TempPatrol.Tests
             Assert.Equal(8, DevInfo.dev_patrol_chn);
             Assert.True(App.Wait(() => Near(DevInfo.dev_data[0], 21) && Near(DevInfo.dev_data[7], 28), 5));
             Assert.True(App.Wait(() => app.Ui(() => ((StatusStrip)App.F(app.Main, "statusStrip1")).Items[0].Text).StartsWith("已连接 PZ1000  8通道"), 3));
+            for (int i = 0; type == 1 && i < 3; i++)   // J3: a reconnect closes the link it replaces
+            {
+                DataComm.DataComm_Event |= DataComm.EVENT_RESET_NET;
+                Assert.True(App.Wait(() => DataComm.DataComm_Event == 0, 5) && App.Fresh(10));
+            }
+            if (type == 1) Assert.Single(File.ReadAllLines("/proc/net/tcp"), l => l.Contains(" 0100007F:01F6 01 "));   // open links to 127.0.0.1:502
         }
 
         [Fact]
@@ -252,21 +260,37 @@ namespace TempPatrol.Tests
             Array.Clear(DataComm.DataComm_Event_data, 0, 320);
             run(DataComm.EVENT_CHN_RD);
             Assert.Equal(setup, DataComm.DataComm_Event_data.Take(160));
+            if (type != 1) return;
+            var l = new TcpListener(IPAddress.Loopback, 0);   // an instrument that hangs up: the setup is not written
+            l.Start();
+            using (var c = new TcpClient("127.0.0.1", ((IPEndPoint)l.LocalEndpoint).Port))
+            {
+                l.AcceptTcpClient().Close();
+                Assert.False(comm_net.net_write_chn_setup(c, 1));
+            }
+            l.Stop();
         }
 
         [Fact]
         public void J13_multi_device_channels_follow_the_main_devices()
         {
-            // slave 2 on the main port (device 1: 50 + n), slave 1 on another port (device 2: 80 + n)
-            File.WriteAllText("multiDev.ini", "1,B,8," + App.PortA + ",2\n1,C,8," + App.PortA + "2,1\n");
+            // slave 2 on the main port (device 1: 50 + n), slaves 1 and 2 on another port (devices 2, 3: 80 + n, 110 + n)
+            File.WriteAllText("multiDev.ini", "1,B,8," + App.PortA + ",2\n1,C,8," + App.PortA + "2,1\n1,D,8," + App.PortA + "2,2\n");
             app.Link(0, App.PortA);
-            Array.Clear(DevInfo.dev_data, 8, 16);
+            Array.Clear(DevInfo.dev_data, 8, 24);
             app.Click("多机连接ToolStripMenuItem");
             try
             {
                 Assert.True(DataComm.mult_dev_mode);
-                Assert.Equal(24, Multi_Dev_Info.mulit_dev_chn_calc());
-                Assert.True(App.Wait(() => Near(DevInfo.dev_data[8], 51) && Near(DevInfo.dev_data[23], 88), 15));
+                Assert.Equal(32, Multi_Dev_Info.mulit_dev_chn_calc());
+                Func<bool> all = () => Near(DevInfo.dev_data[8], 51) && Near(DevInfo.dev_data[23], 88) && Near(DevInfo.dev_data[31], 118);
+                Assert.True(App.Wait(all, 15));
+                app.Quiet(() =>   // shared lines: the comm thread's pass reads each device in turn, before it lets go of the line
+                {
+                    Array.Clear(DevInfo.dev_data, 8, 24);
+                    Multi_Dev_Info.dev_conn_handler();
+                    Assert.True(all());
+                });
 
                 app.Click("多机连接ToolStripMenuItem");
                 File.WriteAllText("multiDev.ini", "1,B,8,,2\n");   // Ethernet: 127.0.0.2:502 (device 1)

@@ -450,8 +450,7 @@ namespace TempPatrol
                     if (multi_dev_scb_work[i].enable)
                     {
                         multi_dev_scb_work[i].finish = false;
-                        int index = i;
-                        var cs = Task.Run(() => { dev_read_handler2(index); });
+                        dev_read_handler2(i);
                     }
                     else
                     {

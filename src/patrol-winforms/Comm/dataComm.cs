@@ -308,6 +308,8 @@ namespace TempPatrol
                     {
                         try
                         {
+                            if (TCPClient != null)
+                                TCPClient.Close();
                             TCPClient = new TcpClient();
                             if (tcpClient_connect_handler())
                             {
