@@ -171,9 +171,10 @@ namespace TempPatrol
                     catch (SocketException ex)
                     {
                         // 检查是否是由于无数据可读而引发的异常
-                        if (ex.SocketErrorCode == SocketError.TryAgain)
+                        if (ex.SocketErrorCode == SocketError.WouldBlock)
                         {
                             Console.WriteLine("No data available at the moment.");
+                            Thread.Sleep(100);
                         }
                         else
                         {

@@ -92,7 +92,7 @@ namespace TempPatrol
                     {
                         if (serial_api.dev_conn_scb[serial_api.Dev_Conn_index].data_len == 1)
                         {
-                            DevInfo.dev_data[conn_subpacket_index * 96 + i] = System.Convert.ToSingle(res[i] > 32768 ? res[i] - 65536 : res[i]) / 10.0f;
+                            DevInfo.dev_data[conn_subpacket_index * 96 + i] = System.Convert.ToSingle(res[i] >= 32768 ? res[i] - 65536 : res[i]) / 10.0f;
                         }
                         else if (serial_api.dev_conn_scb[serial_api.Dev_Conn_index].data_len == 2)
                         {

@@ -58,6 +58,7 @@ namespace TempPatrol
         }
         public static void multi_dev_write()
         {
+            FileStream fs = null;
             try
             {
                 int i = 0;
@@ -65,7 +66,7 @@ namespace TempPatrol
                 {
                     File.Delete("multiDev.ini");
                 }
-                FileStream fs = new FileStream("multiDev.ini", FileMode.Create);
+                fs = new FileStream("multiDev.ini", FileMode.Create);
                 StreamWriter sw = new StreamWriter(fs);
                 for (i = 0; i < Multi_Dev_total; i++)
                 {
@@ -87,7 +88,11 @@ namespace TempPatrol
                 fs.Close();
             }
             catch
-            { }
+            {
+                if (fs != null)
+                    fs.Close();
+                MessageBox.Show(GlobalVar.language ? "多机配置保存失败!" : "Failed to save the multi-device settings!");
+            }
             update_flag = true;
         }
         public static void multi_dev_init()
@@ -152,6 +157,13 @@ namespace TempPatrol
                 int n;
                 for (i = 0; i < Multi_Dev_total; i++)
                 {
+                    if (multi_dev_scb_work[i].enable && !multi_dev_scb_work[i].finish)
+                        return;     //后台读取未结束，下次再更新
+                }
+                for (i = 0; i < Multi_Dev_total; i++)
+                {
+                    if (multi_dev_scb_work[i].client != null)
+                        multi_dev_scb_work[i].client.Close();
                     multi_dev_scb_work[i] = multi_dev_scb[i];
                     multi_dev_scb_work[i].finish = true;
                     multi_dev_scb_work[i].client = null;
@@ -163,7 +175,7 @@ namespace TempPatrol
                     {
                         break;
                     }
-                    for (n = 0; n < i - 1; n++)
+                    for (n = 0; n < i; n++)
                     {
                         if (multi_dev_scb_work[n].comm_port == multi_dev_scb_work[i].comm_port)
                         {
@@ -232,7 +244,7 @@ namespace TempPatrol
                         {
                             if(serial_api.dev_conn_scb[serial_api.Dev_Conn_index].data_len == 1)
                             {
-                                DevInfo.dev_data[offset + multi_dev_scb_work[index].conn_subpacket_index * 96 + t] = Convert.ToSingle(registers[t] > 32768 ? registers[t] - 65536 : registers[t]) / 10;
+                                DevInfo.dev_data[offset + multi_dev_scb_work[index].conn_subpacket_index * 96 + t] = Convert.ToSingle(registers[t] >= 32768 ? registers[t] - 65536 : registers[t]) / 10;
                             }
                             else if (serial_api.dev_conn_scb[serial_api.Dev_Conn_index].data_len == 2)
                             {
@@ -590,7 +602,7 @@ namespace TempPatrol
                 {
                     string[] ellit = DataComm.dev_ip.Split('.');
                     string tmpIP = ellit[0] + '.' + ellit[1] + '.' + ellit[2] + '.' + multi_dev_scb_work[index].comm_addr.ToString(); 
-                    Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+                    multi_dev_scb_work[index].client.Close();
                     multi_dev_scb_work[index].client = new TcpClient();
                     multi_dev_scb_work[index].timeoutObject = new ManualResetEvent(false);
                     multi_dev_scb_work[index].client.SendTimeout = 1500;
@@ -655,7 +667,7 @@ namespace TempPatrol
                 {
                     string[] ellit = DataComm.dev_ip.Split('.');
                     string tmpIP = ellit[0] + '.' + ellit[1] + '.' + ellit[2] + '.' + multi_dev_scb_work[index].comm_addr.ToString(); 
-                    Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+                    multi_dev_scb_work[index].client.Close();
                     multi_dev_scb_work[index].client = new TcpClient();
                     multi_dev_scb_work[index].timeoutObject = new ManualResetEvent(false);
                     multi_dev_scb_work[index].client.SendTimeout = 1500;
@@ -719,7 +731,7 @@ namespace TempPatrol
                             {
                                 if (serial_api.dev_conn_scb[serial_api.Dev_Conn_index].data_len == 1)
                                 {
-                                    DevInfo.dev_data[offset + multi_dev_scb_work[index].conn_subpacket_index * 96 + t] = Convert.ToSingle(registers[t] > 32768 ? registers[t] - 65536 : registers[t]) / 10;
+                                    DevInfo.dev_data[offset + multi_dev_scb_work[index].conn_subpacket_index * 96 + t] = Convert.ToSingle(registers[t] >= 32768 ? registers[t] - 65536 : registers[t]) / 10;
                                 }
                                 else if (serial_api.dev_conn_scb[serial_api.Dev_Conn_index].data_len == 2)
                                 {

@@ -207,6 +207,8 @@ namespace TempPatrol
                         dev_conn_status = false;
                         if (serialPort_dev.IsOpen)
                             serialPort_dev.Close();
+                        if (TCPClient != null)
+                            TCPClient.Close();
                     }
                     catch { }
                 }
