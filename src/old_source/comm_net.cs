@@ -92,7 +92,7 @@ namespace TempPatrol
                     {
                         if (serial_api.dev_conn_scb[serial_api.Dev_Conn_index].data_len == 1)
                         {
-                            DevInfo.dev_data[conn_subpacket_index * 96 + i] = System.Convert.ToSingle(res[i] > 32768 ? res[i] - 65536 : res[i]) / 10.0f;
+                            DevInfo.dev_data[conn_subpacket_index * 96 + i] = System.Convert.ToSingle(res[i] >= 32768 ? res[i] - 65536 : res[i]) / 10.0f;
                         }
                         else if (serial_api.dev_conn_scb[serial_api.Dev_Conn_index].data_len == 2)
                         {
@@ -454,7 +454,7 @@ namespace TempPatrol
             {
                 master.WriteMultipleRegisters(1, (ushort)(board * 160 + 0x2000), pdat);// 保持型继电器模式
             }
-            catch { }
+            catch { return false; }
 
             for (int i = 0; i < 80; i++)
                 pdat[i] = DataComm.DataComm_Event_data[i + 80];
@@ -462,7 +462,7 @@ namespace TempPatrol
             {
                 master.WriteMultipleRegisters(1, (ushort)(board * 160 + 0x2000 + 80), pdat);// 保持型继电器模式
             }
-            catch { }
+            catch { return false; }
 
             ret = true;
 
