@@ -602,6 +602,8 @@ namespace TempPatrol
                 {
                     string[] ellit = DataComm.dev_ip.Split('.');
                     string tmpIP = ellit[0] + '.' + ellit[1] + '.' + ellit[2] + '.' + multi_dev_scb_work[index].comm_addr.ToString(); 
+                    Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+                    socket.Close();
                     multi_dev_scb_work[index].client.Close();
                     multi_dev_scb_work[index].client = new TcpClient();
                     multi_dev_scb_work[index].timeoutObject = new ManualResetEvent(false);
@@ -667,6 +669,8 @@ namespace TempPatrol
                 {
                     string[] ellit = DataComm.dev_ip.Split('.');
                     string tmpIP = ellit[0] + '.' + ellit[1] + '.' + ellit[2] + '.' + multi_dev_scb_work[index].comm_addr.ToString(); 
+                    Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+                    socket.Close();
                     multi_dev_scb_work[index].client.Close();
                     multi_dev_scb_work[index].client = new TcpClient();
                     multi_dev_scb_work[index].timeoutObject = new ManualResetEvent(false);
