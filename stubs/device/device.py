@@ -6,7 +6,7 @@ is not attached to these machines. It speaks the protocol as the program uses it
 and, for the WT220, UDP datagrams. Python 3 standard library only. Runs until SIGTERM/SIGINT.
 
   python3 stubs/device/device.py --model PZ1000 --chn 8 [--ver 0]
-      [--serial PATH[:ADDR,ADDR...]]... [--tcp HOST:PORT]... [--hid HOST:PORT] [--udp]
+      [--serial PATH[:ADDR,ADDR...]]... [--tcp HOST:PORT]... [--hid HOST:PORT] [--udp] [--recs 12]
 
 --serial: a pty linked at PATH, answering the slave addresses listed (default 1); Mono opens
   it only with LD_PRELOAD=stubs/device/libptyshim.so (ptyshim.c beside this file).
@@ -23,7 +23,8 @@ readings and coils keep what is written (time, alarm 0x1000+board*80, channel se
 0x2000+board*160). Where an 80-register alarm/setup block overlaps the readings (PZ1000
 etc. at holding 0x1000), a read of exactly 80 registers at a block start gets the block,
 unless it is the whole readings read (chn*data_len == 80). Each device holds two stored
-files (PZ1000 layout, or the WT300S/WT310S or WT320S layout for those models).
+files (PZ1000 layout, or the WT300S/WT310S or WT320S layout for those models), the first
+with --recs records (default 12), the second with 7.
 """
 import argparse, datetime, fcntl, math, os, select, signal, socket, struct, termios
 import threading, time, tty
@@ -189,7 +190,7 @@ class Dev:
     def make_files(self):
         chn = min(NCH, 10) if DEV in WT3 else min(NCH, 255)
         files = []
-        for i, (when, iv, nrec) in enumerate([(datetime.datetime(2024, 5, 1, 8, 0, 0), 10, 12),
+        for i, (when, iv, nrec) in enumerate([(datetime.datetime(2024, 5, 1, 8, 0, 0), 10, RECS),
                                               (datetime.datetime(2024, 5, 2, 9, 30, 0), 60, 7)]):
             recs = [[20 + n + 30 * self.k + 0.1 * r for n in range(1, chn + 1)] for r in range(nrec)]
             if i == 1:
@@ -367,7 +368,7 @@ def udp_loop(s, dev, stop):  # DataUdp: start_row 0, end_row 4, 2 spare bytes, 4
 
 
 def main():
-    global MODEL, NCH, VER, DEV, RCODE, DADDR, DLEN, DOT, DTYPE, UNIV, NREAD, WT3
+    global MODEL, NCH, VER, RECS, DEV, RCODE, DADDR, DLEN, DOT, DTYPE, UNIV, NREAD, WT3
     ap = argparse.ArgumentParser(description='Stands in for the TempPatrol instrument.')
     ap.add_argument('--model', default='PZ1000', choices=sorted({r[0] for r in ROWS}))
     ap.add_argument('--chn', type=int, default=8)
@@ -376,8 +377,9 @@ def main():
     ap.add_argument('--tcp', action='append', default=[], metavar='HOST:PORT')
     ap.add_argument('--hid', metavar='HOST:PORT')
     ap.add_argument('--udp', action='store_true')
+    ap.add_argument('--recs', type=int, default=12)
     a = ap.parse_args()
-    MODEL, NCH, VER = a.model, a.chn, a.ver
+    MODEL, NCH, VER, RECS = a.model, a.chn, a.ver, a.recs
     i = [r[0] for r in ROWS].index(MODEL)  # the row check_device_info picks
     if MODEL in ('WT210', 'WT220') and VER >= 512:
         i += 1

@@ -171,12 +171,13 @@ namespace TempPatrol.Tests
         }
 
         [Theory]
-        [InlineData("PZ1000", 8, "21")]
-        [InlineData("WT310S", 10, "21.00")]
-        [InlineData("WT320S", 10, "21.00")]
-        public void J10_instrument_files_list_download_and_format(string model, int chn, string ch1)
+        [InlineData("PZ1000", 8, "21", 12)]
+        [InlineData("PZ1000", 3, "21", 400)]   // 2400 bytes waiting: more than one read takes
+        [InlineData("WT310S", 10, "21.00", 12)]
+        [InlineData("WT320S", 10, "21.00", 12)]
+        public void J10_instrument_files_list_download_and_format(string model, int chn, string ch1, int recs)
         {
-            using (new Stand("--model " + model + " --chn " + chn, app))
+            using (new Stand("--model " + model + " --chn " + chn + " --recs " + recs, app))
             {
                 var dlg = app.Modal<FromDev>("文件From设备ToolStripMenuItem");
                 try
@@ -184,7 +185,7 @@ namespace TempPatrol.Tests
                     var list = (ListView)App.F(dlg, "listView1");
                     Action<string> press = b => app.Later(() => ((Button)App.F(dlg, b)).PerformClick());
                     app.Ui(() => { ((Button)App.F(dlg, "btn_list_read")).PerformClick(); ((Button)App.F(dlg, "btn_select")).PerformClick(); });
-                    Assert.Equal(new[] { "1", "2024-05-01  08:00:00", chn.ToString(), "10", "12", "0.0%" },
+                    Assert.Equal(new[] { "1", "2024-05-01  08:00:00", chn.ToString(), "10", recs.ToString(), "0.0%" },
                         app.Ui(() => list.Items[0].SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text).Where((s, i) => i < 2 || i > 3).ToArray()));
                     Assert.Equal(2, app.Ui(() => list.Items.Cast<ListViewItem>().Count(i => i.Checked)));
 
@@ -193,13 +194,15 @@ namespace TempPatrol.Tests
                     Assert.Equal("文件读取完成！", app.Answer("MessageBoxForm", DialogResult.OK, 30));
                     Assert.Equal("100.0%", app.Ui(() => list.Items[1].SubItems[7].Text));
                     var lines = File.ReadAllLines("DataFiles/20240501080000.CSV");
-                    Assert.Equal(6 + 12, lines.Length);
+                    Assert.Equal(6 + recs, lines.Length);
                     Assert.Equal("File Info", lines[0].Trim('\uFEFF'));   // written with two byte-order marks
                     Assert.StartsWith("1,2024-05-01  08:00:00," + ch1 + ",", lines[6]);
                     Assert.StartsWith("3,2024-05-02  09:32:00,OL,", File.ReadAllLines("DataFiles/20240502093000.CSV")[8]);
 
                     press("btn_record_clear");
                     app.Answer("MessageBoxForm", DialogResult.Yes);
+                    System.Threading.Thread.Sleep(500);
+                    Assert.True(App.Fresh(5), "the line is free while the result box waits");
                     Assert.Equal("清除成功！", app.Answer("MessageBoxForm", DialogResult.OK));
                     app.Ui(() => ((Button)App.F(dlg, "btn_list_read")).PerformClick());
                     Assert.Equal(0, app.Ui(() => list.Items.Count));

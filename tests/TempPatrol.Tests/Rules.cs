@@ -225,13 +225,41 @@ namespace TempPatrol.Tests
             Assert.False(FileCtrl.csv_file_done);
             Assert.Equal(3, (int)app.Curve("his_chart_para", "his_data_total"));   // still the good file
 
+            app.Link(0, App.PortA);
             var dlg = app.Modal<FromDev>("文件From设备ToolStripMenuItem");
+            Action<string> press = b => app.Later(() => ((Button)App.F(dlg, b)).PerformClick());
             try
             {
-                app.Later(() => ((Button)App.F(dlg, "btn_info_read")).PerformClick());   // nothing listed, nothing selected
+                press("btn_info_read");   // nothing listed, nothing selected
                 Assert.Equal("请选择一个文件！", app.Answer("MessageBoxForm", DialogResult.OK));
+
+                // the first file's info read failed, so it has no row: the row left downloads the second file
+                var list = (ListView)App.F(dlg, "listView1");
+                app.Ui(() => { ((Button)App.F(dlg, "btn_list_read")).PerformClick(); list.Items.RemoveAt(0); list.Items[0].Checked = true; });
+                Array.ForEach(Directory.GetFiles("DataFiles", "2024050*.CSV"), File.Delete);
+                press("btn_info_read");
+                app.Answer("DialogForm", DialogResult.OK);
+                Assert.Equal("文件读取完成！", app.Answer("MessageBoxForm", DialogResult.OK, 30));
+                Assert.Equal(new[] { "20240502093000.CSV" }, Directory.GetFiles("DataFiles", "2024050*.CSV").Select(Path.GetFileName));
+                Assert.Equal("100.0%", app.Ui(() => list.Items[0].SubItems[7].Text));
+
+                // the port goes away while the dialog is open: formatting fails, and the line is free again after it
+                app.Ui(() =>
+                {
+                    var box = (ToolStripItem)App.F(app.Main, "toolStripTextBox_Com");
+                    box.Text = "/tmp/tpt_none";
+                    App.Call(app.Main, "toolStripTextBox_Com_KeyUp", box, new KeyEventArgs(Keys.Enter));
+                });
+                Assert.True(App.Wait(() => !DataComm.serialPort_dev.IsOpen, 10));
+                press("btn_record_clear");
+                app.Answer("MessageBoxForm", DialogResult.Yes);
+                Assert.Equal("清除失败！", app.Answer("MessageBoxForm", DialogResult.OK));
             }
-            finally { app.Ui(dlg.Close); }
+            finally
+            {
+                app.Ui(dlg.Close);
+                app.Link(0, App.PortA);
+            }
         }
     }
 }

@@ -141,9 +141,9 @@ namespace TempPatrol
             int timeout_count = 0;
             DataComm.Comm_mux.WaitOne();
             System.Threading.Thread.Sleep(500);
+            StreamWriter writer = null;
             try{
                 FileStream stream;
-                StreamWriter writer;
 
                 int i, j;
                 string line = "";
@@ -167,6 +167,7 @@ namespace TempPatrol
                     DataComm.serialPort_dev.Write(buffer, 0, 8);
                     int index = i;
                     int readed = 0;
+                    timeout_count = 0;
                     //打开文件
                     string filename = System.Convert.ToDateTime(record_list[i].time).ToString("yyyyMMddHHmmss");
                     stream = new FileStream(Path.Combine(file_positsion, filename + ".CSV"), FileMode.Create, FileAccess.Write);
@@ -220,10 +221,10 @@ namespace TempPatrol
                                 dateTime = System.Convert.ToDateTime(record_list[i].time);
                             }
                             if ((number & 0x01) > 0) number--;
+                            if (number > 2048) number = 2048;
 
                             number = number / (record_list[i].chn * 2);
                             number *= record_list[i].chn * 2;
-                            if (number > 2048) number = 2048;
 
                             DataComm.serialPort_dev.Read(buffer, 0, number);
                             int s = 0;
@@ -280,7 +281,7 @@ namespace TempPatrol
             }
             catch
             {
-
+                if (writer != null) writer.Close();
             }
             onComplete();
             DataComm.Comm_mux.ReleaseMutex();

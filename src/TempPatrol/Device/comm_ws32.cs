@@ -290,10 +290,10 @@ namespace TempPatrol
             int timeout_count = 0;
             DataComm.Comm_mux.WaitOne();
             System.Threading.Thread.Sleep(500);
+            StreamWriter writer = null;
             try
             {
                 FileStream stream;
-                StreamWriter writer;
                 int i, j;
                 string line = "";
                 int r_num = 0;
@@ -316,6 +316,7 @@ namespace TempPatrol
                     DataComm.serialPort_dev.Write(buffer, 0, 8);
                     int index = i;
                     int readed = 0;
+                    timeout_count = 0;
                     //打开文件
                     string filename = System.Convert.ToDateTime(record_list[i].time).ToString("yyyyMMddHHmmss");
                     stream = new FileStream(Path.Combine(file_positsion, filename + ".CSV"), FileMode.Create, FileAccess.Write);
@@ -431,7 +432,7 @@ namespace TempPatrol
             }
             catch
             {
-
+                if (writer != null) writer.Close();
             }
             onComplete();
             DataComm.Comm_mux.ReleaseMutex();
@@ -443,10 +444,10 @@ namespace TempPatrol
             int timeout_count = 0;
             DataComm.Comm_mux.WaitOne();
             System.Threading.Thread.Sleep(500);
+            StreamWriter writer = null;
             try
             {
                 FileStream stream;
-                StreamWriter writer;
                 int i, j;
                 string line = "";
                 int r_num = 0;
@@ -469,6 +470,7 @@ namespace TempPatrol
                     DataComm.serialPort_dev.Write(buffer, 0, 8);
                     int index = i;
                     int readed = 0;
+                    timeout_count = 0;
                     //打开文件
                     string filename = System.Convert.ToDateTime(record_list[i].time).ToString("yyyyMMddHHmmss");
                     stream = new FileStream(Path.Combine(file_positsion, filename + ".CSV"), FileMode.Create, FileAccess.Write);
@@ -571,7 +573,7 @@ namespace TempPatrol
             }
             catch
             {
-
+                if (writer != null) writer.Close();
             }
             onComplete();
             DataComm.Comm_mux.ReleaseMutex();

@@ -113,10 +113,10 @@ namespace TempPatrol.winform
             }
             else
             {
-                if (this.listView1.Items.Count > readIndex)
+                if (this.listView1.Items.ContainsKey(readIndex.ToString()))
                 {
                     if (record_list[readIndex].num > 0)
-                        this.listView1.Items[readIndex].SubItems[7].Text =
+                        this.listView1.Items[readIndex.ToString()].SubItems[7].Text =
                             (Convert.ToSingle(fileReaded * 1000 / record_list[readIndex].num) / 10).ToString("F1") + "%";
                 }
             }
@@ -125,6 +125,7 @@ namespace TempPatrol.winform
         private void WS3x_Item_insert(int index)
         {
             ListViewItem item = new ListViewItem();
+            item.Name = index.ToString();
             item.Text = (listView1.Items.Count + 1).ToString();
             item.SubItems.Add(record_list[index].time);
             switch (record_list[index].type[0])
@@ -268,12 +269,12 @@ namespace TempPatrol.winform
                 {
                     if (listView1.Items[i].Checked)
                     {
-                        record_list[i].check = true;
+                        record_list[int.Parse(listView1.Items[i].Name)].check = true;
                         record_check++;
                     }
                     else
                     {
-                        record_list[i].check = false;
+                        record_list[int.Parse(listView1.Items[i].Name)].check = false;
                     }
                 }
                 if (record_check == 0)
@@ -387,23 +388,30 @@ namespace TempPatrol.winform
                 sendbuf[i++] = Convert.ToByte((temp / 256) % 256);
 
                 DataComm.Comm_mux.WaitOne();
-                DataComm.serialPort_dev.Write(sendbuf, 0, i);
-                System.Threading.Thread.Sleep(200);
-
-                int readlen = 0;
-                readlen = DataComm.serialPort_dev.BytesToRead;
-
-                if ((readlen > 0) && (readlen < 1024))
+                try
                 {
-                    DataComm.serialPort_dev.Read(sendbuf, 0, readlen);
+                    DataComm.serialPort_dev.Write(sendbuf, 0, i);
+                    System.Threading.Thread.Sleep(200);
 
-                    if (GlobalVar.crc16(sendbuf, readlen) == 0)
+                    int readlen = 0;
+                    readlen = DataComm.serialPort_dev.BytesToRead;
+
+                    if ((readlen > 0) && (readlen < 1024))
                     {
-                        int j = 3;
-                        GlobalVar.Int16EndChange(sendbuf, j);
-                        record_qty = BitConverter.ToInt16(sendbuf, j);
+                        DataComm.serialPort_dev.Read(sendbuf, 0, readlen);
+
+                        if (GlobalVar.crc16(sendbuf, readlen) == 0)
+                        {
+                            int j = 3;
+                            GlobalVar.Int16EndChange(sendbuf, j);
+                            record_qty = BitConverter.ToInt16(sendbuf, j);
+                        }
                     }
                 }
+                catch
+                {
+                }
+                DataComm.Comm_mux.ReleaseMutex();
 
                 if (record_qty == 0)
                 {
@@ -413,7 +421,6 @@ namespace TempPatrol.winform
                 {
                     System.Windows.Forms.MessageBox.Show("清除失败！");
                 }
-                DataComm.Comm_mux.ReleaseMutex();
             }
         }
 
