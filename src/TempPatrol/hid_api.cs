@@ -623,7 +623,7 @@ namespace TempPatrol
                         {
                             if (dev_conn_scb[Dev_Conn_index].data_len == 1)
                             {
-                                if (rddata[i] > 32768)
+                                if (rddata[i] >= 32768)
                                 {
                                     DevInfo.dev_data[conn_subpacket_index * 64 + i] = Convert.ToSingle(-65536 + rddata[i]) / 10;
                                 }
@@ -738,6 +738,7 @@ namespace TempPatrol
                 crc = crc16_tst(new byte[] { data[2], data[3] }, 2);
                 data[6] = Convert.ToByte(crc / 256);
                 data[7] = Convert.ToByte(crc % 256);
+                length = 8;
             }
             return length;
         }

@@ -152,6 +152,7 @@ namespace TempPatrol.Tests
             byte[] frame = { 1, 3, 0, 0, 0, 0x0A, 0xC5, 0xCD };
             Assert.Equal(0xCDC5, GlobalVar.crc16(frame, 6));
             Assert.Equal(0, GlobalVar.crc16(frame, 8));   // a good frame, CRC included
+            Assert.Equal(8, serial_api.serial_modbus_buf_ins(0x5A, 0, 0, new byte[8]));   // the identify frame: 6 bytes + its code
             byte[] b = { 1, 2, 3, 4 };
             GlobalVar.Int16EndChange(b, 2);
             Assert.Equal(new byte[] { 1, 2, 4, 3 }, b);

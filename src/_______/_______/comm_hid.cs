@@ -138,7 +138,6 @@ namespace TempPatrol
                                         }
                                     }
                                 }
-                                ret = true;
                             }
                         }
                     }
@@ -305,7 +304,7 @@ namespace TempPatrol
                                 {
                                     if (serial_api.dev_conn_scb[serial_api.Dev_Conn_index].data_len == 1)               //单寄存器数据
                                     {
-                                        DevInfo.dev_data[conn_subpacket_index * 96 + i] = Convert.ToSingle(data[i] > 32768 ? data[i] - 65536 : data[i]) / 10;
+                                        DevInfo.dev_data[conn_subpacket_index * 96 + i] = Convert.ToSingle(data[i] >= 32768 ? data[i] - 65536 : data[i]) / 10;
                                     }
                                     else if (serial_api.dev_conn_scb[serial_api.Dev_Conn_index].data_len == 2)          //双寄存器数据
                                     {
@@ -456,7 +455,7 @@ namespace TempPatrol
                 buf[ptr++] = Convert.ToByte(crc % 256);
                 buf[ptr++] = Convert.ToByte(crc / 256);
                 int rec_len = DataComm.hid_send_data(buf, ptr, rec);
-                if (rec_len > 0)
+                if (rec_len > 0 && rec[2] == 8)
                 {
                     bool[] coil_status = new bool[64];
                     int recPtr = 0;
