@@ -17,10 +17,10 @@ namespace TempPatrol
         /// </summary>
         public static void DataUdp_init()
         {
-            DataUdp_Thread = new System.Threading.Thread(DataComm_serial_Func);     //创建线程
+            DataUdp_Thread = new System.Threading.Thread(DataUdp_Func);     //创建线程
             DataUdp_Thread.Start();
         }
-        public static float[,] upd_data = new float[256, 5];    //最大值，帧数
+        public static float[,] upd_data = new float[GlobalVar.Patrol_Max_Chn, 5];    //最大值，帧数
 
         private static bool udp_rows_valid(int start_row, int end_row, int dev_index, int dat_offset, int data_size)
         {
@@ -34,7 +34,7 @@ namespace TempPatrol
         /// <summary>
         /// udp线程，绑定主机发送的udp端口
         /// </summary>
-        public static void DataComm_serial_Func()
+        public static void DataUdp_Func()
         {
             udpSocket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
 

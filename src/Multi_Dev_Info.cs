@@ -251,18 +251,18 @@ namespace TempPatrol
                                 int nTemp = 0;
                                 if (serial_api.dev_conn_scb[serial_api.Dev_Conn_index].data_type == 0)
                                 {
-                                    nTemp = (int)((registers[t * 2] << 16) + (registers[t * 2 + 1] & 0xFFFF));
+                                    nTemp = (registers[t * 2] << 16) + (registers[t * 2 + 1] & 0xFFFF);
                                     DevInfo.dev_data[offset + multi_dev_scb_work[index].conn_subpacket_index * 48 + t] = Convert.ToSingle(nTemp) / 100;
                                 }
                                 else
                                 {
                                     int a = t * 2;
-                                    Byte[] testss = new Byte[4];
-                                    testss[1] = Convert.ToByte(registers[a] / 256);
-                                    testss[0] = Convert.ToByte(registers[a] % 256);
-                                    testss[3] = Convert.ToByte(registers[a + 1] / 256);
-                                    testss[2] = Convert.ToByte(registers[a + 1] % 256);
-                                    float ftemp = BitConverter.ToSingle(testss, 0);
+                                    Byte[] uBytes = new Byte[4];
+                                    uBytes[1] = Convert.ToByte(registers[a] / 256);
+                                    uBytes[0] = Convert.ToByte(registers[a] % 256);
+                                    uBytes[3] = Convert.ToByte(registers[a + 1] / 256);
+                                    uBytes[2] = Convert.ToByte(registers[a + 1] % 256);
+                                    float ftemp = BitConverter.ToSingle(uBytes, 0);
                                     if (float.IsNaN(ftemp))
                                         DevInfo.dev_data[offset + multi_dev_scb_work[index].conn_subpacket_index * 48 + t] = float.MaxValue;
                                     else
@@ -520,7 +520,7 @@ namespace TempPatrol
                 {
                     multi_dev_scb_work[i].finish = false;
                     int index = i;
-                    var cs = Task.Run(() => { dev_read_net_handler(index); });
+                    Task.Run(() => { dev_read_net_handler(index); });
                 }
                 else
                 {
@@ -532,9 +532,9 @@ namespace TempPatrol
         {
             try
             {
-                string[] ellit = DataComm.dev_ip.Split('.');
+                string[] ip_parts = DataComm.dev_ip.Split('.');
                 int dataOffset;
-                if (multi_dev_scb_work[index].comm_addr.ToString() != ellit[3])
+                if (multi_dev_scb_work[index].comm_addr.ToString() != ip_parts[3])
                 {
                     dataOffset = DevInfo.dev_patrol_chn;
                     for (int i = 0; i < index; i++)
@@ -563,13 +563,13 @@ namespace TempPatrol
         }
         private static void CallBackMethd(IAsyncResult asyncresult)
         {
-            midVar sds = asyncresult.AsyncState as midVar;
+            midVar state = asyncresult.AsyncState as midVar;
 
             try
             {
-                if (sds != null)
+                if (state != null)
                 {
-                    multi_dev_scb_work[sds.index].client.EndConnect(asyncresult);
+                    multi_dev_scb_work[state.index].client.EndConnect(asyncresult);
                 }
             }
             catch
@@ -579,7 +579,7 @@ namespace TempPatrol
             {
                 try
                 {
-                    multi_dev_scb_work[sds.index].timeoutObject.Set();
+                    multi_dev_scb_work[state.index].timeoutObject.Set();
                 }
                 catch
                 {
@@ -600,8 +600,8 @@ namespace TempPatrol
 
                 if (!multi_dev_scb_work[index].client.Client.Connected)
                 {
-                    string[] ellit = DataComm.dev_ip.Split('.');
-                    string tmpIP = ellit[0] + '.' + ellit[1] + '.' + ellit[2] + '.' + multi_dev_scb_work[index].comm_addr.ToString(); 
+                    string[] ip_parts = DataComm.dev_ip.Split('.');
+                    string tmpIP = ip_parts[0] + '.' + ip_parts[1] + '.' + ip_parts[2] + '.' + multi_dev_scb_work[index].comm_addr.ToString(); 
                     Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
                     socket.Close();
                     multi_dev_scb_work[index].client.Close();
@@ -609,10 +609,10 @@ namespace TempPatrol
                     multi_dev_scb_work[index].timeoutObject = new ManualResetEvent(false);
                     multi_dev_scb_work[index].client.SendTimeout = 1500;
                     multi_dev_scb_work[index].client.ReceiveTimeout = 1500;
-                    midVar dg = new midVar();
-                    dg.index = index;
+                    midVar state = new midVar();
+                    state.index = index;
                     multi_dev_scb_work[index].client.BeginConnect(IPAddress.Parse(tmpIP),
-                        502, new AsyncCallback(CallBackMethd), dg);
+                        502, new AsyncCallback(CallBackMethd), state);
                     if (!multi_dev_scb_work[index].timeoutObject.WaitOne(1000, false))
                     {
                         multi_dev_scb_work[index].client.Close();
@@ -667,8 +667,8 @@ namespace TempPatrol
 
                 if (!multi_dev_scb_work[index].client.Client.Connected)
                 {
-                    string[] ellit = DataComm.dev_ip.Split('.');
-                    string tmpIP = ellit[0] + '.' + ellit[1] + '.' + ellit[2] + '.' + multi_dev_scb_work[index].comm_addr.ToString(); 
+                    string[] ip_parts = DataComm.dev_ip.Split('.');
+                    string tmpIP = ip_parts[0] + '.' + ip_parts[1] + '.' + ip_parts[2] + '.' + multi_dev_scb_work[index].comm_addr.ToString(); 
                     Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
                     socket.Close();
                     multi_dev_scb_work[index].client.Close();
@@ -676,10 +676,10 @@ namespace TempPatrol
                     multi_dev_scb_work[index].timeoutObject = new ManualResetEvent(false);
                     multi_dev_scb_work[index].client.SendTimeout = 1500;
                     multi_dev_scb_work[index].client.ReceiveTimeout = 1500;
-                    midVar dg = new midVar();
-                    dg.index = index;
+                    midVar state = new midVar();
+                    state.index = index;
                     multi_dev_scb_work[index].client.BeginConnect(IPAddress.Parse(tmpIP),
-                        502, new AsyncCallback(CallBackMethd), dg);
+                        502, new AsyncCallback(CallBackMethd), state);
                     if (!multi_dev_scb_work[index].timeoutObject.WaitOne(1000, false))
                     {
                         multi_dev_scb_work[index].client.Close();
@@ -744,7 +744,7 @@ namespace TempPatrol
                                     {
                                         if (serial_api.dev_conn_scb[serial_api.Dev_Conn_index].universal_flag == false)
                                         {
-                                            nTemp = (int)((registers[t * 2] << 16) + (registers[t * 2 + 1] & 0xFFFF));
+                                            nTemp = (registers[t * 2] << 16) + (registers[t * 2 + 1] & 0xFFFF);
                                             if (DevInfo.dev_patrol_Dot == 2)
                                                 DevInfo.dev_data[offset + multi_dev_scb_work[index].conn_subpacket_index * 48 + t] = Convert.ToSingle(nTemp) / 100;
                                             else if (DevInfo.dev_patrol_Dot == 1)
@@ -753,7 +753,7 @@ namespace TempPatrol
                                         }
                                         else
                                         {
-                                            nTemp = (int)((registers[t * 2] << 16) + (registers[t * 2 + 1] & 0xFFFF));
+                                            nTemp = (registers[t * 2] << 16) + (registers[t * 2 + 1] & 0xFFFF);
                                             if (nTemp == Int32.MaxValue)
                                             {
                                                 DevInfo.dev_data[offset + multi_dev_scb_work[index].conn_subpacket_index * 48 + t] = float.MaxValue;
@@ -774,12 +774,12 @@ namespace TempPatrol
                                     else
                                     {
                                         int a = t * 2;
-                                        Byte[] testss = new Byte[4];
-                                        testss[1] = Convert.ToByte(registers[a] / 256);
-                                        testss[0] = Convert.ToByte(registers[a] % 256);
-                                        testss[3] = Convert.ToByte(registers[a + 1] / 256);
-                                        testss[2] = Convert.ToByte(registers[a + 1] % 256);
-                                        float ftemp = BitConverter.ToSingle(testss, 0);
+                                        Byte[] uBytes = new Byte[4];
+                                        uBytes[1] = Convert.ToByte(registers[a] / 256);
+                                        uBytes[0] = Convert.ToByte(registers[a] % 256);
+                                        uBytes[3] = Convert.ToByte(registers[a + 1] / 256);
+                                        uBytes[2] = Convert.ToByte(registers[a + 1] % 256);
+                                        float ftemp = BitConverter.ToSingle(uBytes, 0);
                                         if (float.IsNaN(ftemp))
                                             DevInfo.dev_data[offset + multi_dev_scb_work[index].conn_subpacket_index * 48 + t] = float.MaxValue;
                                         else

@@ -315,13 +315,13 @@ namespace TempPatrol
                                         }
                                         else //浮点类型
                                         {
-                                            int atg_val_ptr = i * 2;
-                                            byte[] ref_val_f = new byte[4];
-                                            ref_val_f[1] = Convert.ToByte(data[atg_val_ptr] / 256);
-                                            ref_val_f[0] = Convert.ToByte(data[atg_val_ptr] % 256);
-                                            ref_val_f[3] = Convert.ToByte(data[atg_val_ptr + 1] / 256);
-                                            ref_val_f[2] = Convert.ToByte(data[atg_val_ptr + 1] % 256);
-                                            float temp = BitConverter.ToSingle(ref_val_f, 0);
+                                            int j = i * 2;
+                                            byte[] uBytes = new byte[4];
+                                            uBytes[1] = Convert.ToByte(data[j] / 256);
+                                            uBytes[0] = Convert.ToByte(data[j] % 256);
+                                            uBytes[3] = Convert.ToByte(data[j + 1] / 256);
+                                            uBytes[2] = Convert.ToByte(data[j + 1] % 256);
+                                            float temp = BitConverter.ToSingle(uBytes, 0);
                                             if (Single.IsNaN(temp))
                                                 DevInfo.dev_data[conn_subpacket_index * 48 + i] = float.MaxValue;
                                             else
@@ -492,8 +492,7 @@ namespace TempPatrol
                 buf[ptr++] = 0x05;
                 buf[ptr++] = 0;
                 buf[ptr++] = 0;
-                UInt16 write
-                    ;
+                UInt16 write;
                 if (DevInfo.dev_patrol_rec) write = 0; else write = 0XFF00;
                 buf[ptr++] = Convert.ToByte(write / 256);
                 buf[ptr++] = Convert.ToByte(write % 256);

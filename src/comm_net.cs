@@ -48,7 +48,7 @@ namespace TempPatrol
                     if (!ret) return ret; // 能读取时才继续读取
                 }
 
-                int addr = 0, num = 0, subpacket; ;
+                int addr = 0, num = 0, subpacket;
                 //数据量需要分包传输
                 if (DevInfo.dev_patrol_chn * serial_api.dev_conn_scb[serial_api.Dev_Conn_index].data_len > 96)
                 {

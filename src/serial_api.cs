@@ -359,14 +359,13 @@ namespace TempPatrol
 
         public static bool check_device_info(byte[] mbuffer, int length, ushort crc)
         {
-            ushort rstCode = crc;
             bool flag = false;
 
             if (length > 0 && length < 128)
             {
                 if (GlobalVar.crc16(mbuffer, length) == 0 && length == 12)
                 {
-                    if (rstCode == mbuffer[2] * 256 + mbuffer[3])
+                    if (crc == mbuffer[2] * 256 + mbuffer[3])
                     {
                         DevInfo.dev_patrol_chn = mbuffer[4] * 256 + mbuffer[5];
                         DevInfo.dev_patrol_sensors = mbuffer[6] * 256 + mbuffer[7];
@@ -376,7 +375,7 @@ namespace TempPatrol
                 }
                 else if (GlobalVar.crc16(mbuffer, length) == 0 && length >= 14)
                 {
-                    if (rstCode == mbuffer[2] * 256 + mbuffer[3])
+                    if (crc == mbuffer[2] * 256 + mbuffer[3])
                     {
                         DevInfo.dev_patrol_chn = mbuffer[4] * 256 + mbuffer[5];
                         DevInfo.dev_patrol_sensors = mbuffer[6] * 256 + mbuffer[7];
