@@ -21,12 +21,12 @@ namespace TempPatrol
         public static int dev_patrol_sensors;
         public static bool dev_patrol_rec;
 
-        public static float[] dev_data = new float[256];
+        public static float[] dev_data = new float[GlobalVar.Patrol_Max_Chn];
 
 
         public static bool dev_universal_flag = false;
-        public static int[] dev_universal_UINT = new int[256];
-        public static int[] dev_universal_dot = new int[256];
+        public static int[] dev_universal_UINT = new int[GlobalVar.Patrol_Max_Chn];
+        public static int[] dev_universal_dot = new int[GlobalVar.Patrol_Max_Chn];
 
         public static double file_sample_interval = -1;
 
@@ -35,8 +35,8 @@ namespace TempPatrol
         public static int file_patorl_Dot;
         public static int file_patorl_sensors;
         public static bool file_universal_flag = false;
-        public static int[] file_universal_UINT = new int[256];
-        public static int[] file_universal_dot = new int[256];
+        public static int[] file_universal_UINT = new int[GlobalVar.Patrol_Max_Chn];
+        public static int[] file_universal_dot = new int[GlobalVar.Patrol_Max_Chn];
 
         public static void Dt_FIle_all_Column_init()
         {
@@ -215,7 +215,7 @@ namespace TempPatrol
             file_patorl_sensors = dev_patrol_sensors;
             if(file_universal_flag == true)
             {
-                for (int i = 0; i < 256; i++)
+                for (int i = 0; i < GlobalVar.Patrol_Max_Chn; i++)
                 {
                     file_universal_UINT[i] = dev_universal_UINT[i];
                     file_universal_dot[i] = dev_universal_dot[i];

@@ -17,7 +17,7 @@ namespace TempPatrol
         public static int GetRows(string FilePath)
         {
             string strLastLine = File.ReadLines(FilePath).Last();
-            var i = strLastLine.ToString().Split(',');
+            var i = strLastLine.Split(',');
             int rowcount = 0;
             try
             {
@@ -45,7 +45,7 @@ namespace TempPatrol
                 {
                     /* read line by line */
                     string line = sr.ReadLine();
-                    var x = line.ToString().Split(',');
+                    var x = line.Split(',');
                     if (x.Length > 2)
                     {
                         if (x[1].Contains(':'))
@@ -82,7 +82,7 @@ namespace TempPatrol
 
                 string[] splited = strLine.Split(',');
                 int Array_Size = splited.Length;
-                bool[] chn_ctrl = new bool[256];
+                bool[] chn_ctrl = new bool[GlobalVar.Patrol_Max_Chn];
                 if (splited[Array_Size - 1].IndexOf('-') > 0)
                 {
                     DevInfo.file_patrol_chn = Convert.ToInt32(splited[Array_Size - 1].Substring(1, splited[Array_Size - 1].IndexOf('-') - 1)) * 10;
@@ -111,8 +111,7 @@ namespace TempPatrol
                 {
                     if (chn_ctrl[i])
                     {
-                        string u1 = line_unit[k];
-                        DevInfo.file_universal_UINT[i] = DevInfo.UINT_Find(u1);
+                        DevInfo.file_universal_UINT[i] = DevInfo.UINT_Find(line_unit[k]);
                         if (DevInfo.file_universal_UINT[i] > 0) DevInfo.file_universal_flag = true;
                         DevInfo.file_universal_dot[i] = Convert.ToInt32(line_dot[k]);
                         k++;
@@ -132,7 +131,7 @@ namespace TempPatrol
                     string[] val = strLine.Split(',');
                     DataRow dr = DevInfo.dt_file_all.NewRow();
                     //序号
-                    dr[0] = val[0]; ;
+                    dr[0] = val[0];
                     dr[1] = Convert.ToDateTime(val[1]);
                     //数值
                     k = 2;
@@ -196,7 +195,7 @@ namespace TempPatrol
 
                 string[] splited = lineinfo[k_line].Split(',');
                 int Array_Size = splited.Length;
-                bool[] chn_ctrl = new bool[256];
+                bool[] chn_ctrl = new bool[GlobalVar.Patrol_Max_Chn];
                 if (splited[Array_Size - 1].IndexOf('-') > 0)
                 {
                     DevInfo.file_patrol_chn = splited.Length - 2;
@@ -238,8 +237,7 @@ namespace TempPatrol
                 {
                     if (chn_ctrl[i])
                     {
-                        string u1 = line_unit[k];
-                        DevInfo.file_universal_UINT[i] = DevInfo.UINT_Find(u1);
+                        DevInfo.file_universal_UINT[i] = DevInfo.UINT_Find(line_unit[k]);
                         DevInfo.file_universal_dot[i] = Convert.ToInt32(line_dot[k]);
                         k++;
 
@@ -268,7 +266,7 @@ namespace TempPatrol
                     string[] val = strLine.Split(',');
                     DataRow dr = DevInfo.dt_file_all.NewRow();
                     //序号
-                    dr[0] = val[0]; ;
+                    dr[0] = val[0];
                     dr[1] = Convert.ToDateTime(val[1]);
                     //数值
                     k = 2;
@@ -320,7 +318,7 @@ namespace TempPatrol
             string strLine = "";
 
             strLine = sr.ReadLine(); //文件信息
-            var i = strLine.ToString().Split(',');
+            var i = strLine.Split(',');
             if (i.Length == 1)
             {
                 sr.Close();
@@ -343,31 +341,31 @@ namespace TempPatrol
                 }
 
                 strLine = sr.ReadLine();
-                var i1 = strLine.ToString().Split(',');
-                var dot_str = i1[0];
+                var line_unit = strLine.Split(',');
+                var unit_str = line_unit[0];
 
 
                 DevInfo.file_universal_flag = false;
 
-                if (dot_str == "℉" || dot_str == "F") DevInfo.file_patorl_UINT = 1;
-                else if (dot_str == "K") DevInfo.file_patorl_UINT = 2;
-                else if (dot_str != "")
+                if (unit_str == "℉" || unit_str == "F") DevInfo.file_patorl_UINT = 1;
+                else if (unit_str == "K") DevInfo.file_patorl_UINT = 2;
+                else if (unit_str != "")
                 {
-                    DevInfo.file_patorl_UINT = DevInfo.UINT_Find(dot_str);
+                    DevInfo.file_patorl_UINT = DevInfo.UINT_Find(unit_str);
                 }
-                else if (dot_str == "")
+                else if (unit_str == "")
                 {
                     try
                     {
                         for (int j = 0; j < patrol_chn; j++)
                         {
-                            DevInfo.file_universal_UINT[j] = DevInfo.UINT_Find(i1[j + 2]);
+                            DevInfo.file_universal_UINT[j] = DevInfo.UINT_Find(line_unit[j + 2]);
                         }
                         strLine = sr.ReadLine();
-                        var i2 = strLine.ToString().Split(',');
+                        var line_dot = strLine.Split(',');
                         for (int j = 0; j < patrol_chn; j++)
                         {
-                            DevInfo.file_universal_dot[j] = Convert.ToInt32(i2[j + 2]);
+                            DevInfo.file_universal_dot[j] = Convert.ToInt32(line_dot[j + 2]);
                         }
                         DevInfo.file_universal_flag = true;
                     }
@@ -383,7 +381,7 @@ namespace TempPatrol
                 DevInfo.Dt_FIle_all_Column_init();
 
                 strLine = sr.ReadLine();
-                var splited = strLine.ToString().Split(',');
+                var splited = strLine.Split(',');
                 int num = splited.Length;
                 if (num != (patrol_chn + 2))
                 {
@@ -395,7 +393,7 @@ namespace TempPatrol
                 bool first_flag = true;
                 while ((strLine = sr.ReadLine()) != null)
                 {
-                    var val = strLine.ToString().Split(',');
+                    var val = strLine.Split(',');
                     DataRow dr = DevInfo.dt_file_all.NewRow();
                     int j = 0;
                     if (first_flag)
@@ -730,7 +728,7 @@ namespace TempPatrol
                     DevInfo.Dt_FIle_all_Column_init();
 
                     int period;
-                    int bit_count;
+                    int header_bytes;
                     if (dataLine[0] <= 32)
                     {
                         if (dataLine[9] == 0)
@@ -738,13 +736,13 @@ namespace TempPatrol
                             byte[] data_line = new byte[2];
                             data_line = reader.ReadBytes(2);
                             period = data_line[0] + data_line[1] * 256;        //采集间隔
-                            bit_count = 268;
+                            header_bytes = 268;
                             reader.ReadBytes(256);
                         }
                         else
                         {
                             period = dataLine[9];        //采集间隔
-                            bit_count = 138;
+                            header_bytes = 138;
                             reader.ReadBytes(128);
                         }
                     }
@@ -753,11 +751,11 @@ namespace TempPatrol
                         byte[] data_line = new byte[2];
                         data_line = reader.ReadBytes(2);
                         period = data_line[0] + data_line[1] * 256;        //采集间隔
-                        bit_count = 268;
+                        header_bytes = 268;
                         reader.ReadBytes(256);
                     }
 
-                    int slice_number = Convert.ToInt32((f.Length - bit_count) / dataLine[0] / 2);
+                    int slice_number = Convert.ToInt32((f.Length - header_bytes) / dataLine[0] / 2);
 
                     int count = 1;
                     DateTime timestamp;

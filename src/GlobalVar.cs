@@ -269,10 +269,10 @@ namespace TempPatrol
                     str += chart_para.curve_en[i]?",1":",0";
                 }
                 writer.WriteLine(str);
-                str = System.Drawing.ColorTranslator.ToHtml(chart_para.curve_color[0]).ToString();
+                str = System.Drawing.ColorTranslator.ToHtml(chart_para.curve_color[0]);
                 for (i = 1; i < Patrol_Max_Chn; i++)
                 {
-                    str += ("," + System.Drawing.ColorTranslator.ToHtml(chart_para.curve_color[i]).ToString());
+                    str += ("," + System.Drawing.ColorTranslator.ToHtml(chart_para.curve_color[i]));
                 }
                 writer.WriteLine(str);
                 str = chart_para.curve_str[0];
@@ -281,10 +281,10 @@ namespace TempPatrol
                     str += ("," + chart_para.curve_str[i]);
                 }
                 writer.WriteLine(str);
-                str = System.Drawing.ColorTranslator.ToHtml(chart_para.plot_color[0]).ToString();
+                str = System.Drawing.ColorTranslator.ToHtml(chart_para.plot_color[0]);
                 for (i = 1; i < 6; i++)
                 {
-                    str += ("," + System.Drawing.ColorTranslator.ToHtml(chart_para.plot_color[i]).ToString());
+                    str += ("," + System.Drawing.ColorTranslator.ToHtml(chart_para.plot_color[i]));
                 }
                 writer.WriteLine(str);
                 writer.Close();

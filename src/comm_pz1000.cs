@@ -137,7 +137,6 @@ namespace TempPatrol
         /// <param name="file_positsion"></param>
         public static void pz1000_read_file_data(System.IO.Ports.SerialPort serialPort_Dev, record_list_t[] record_list, string file_positsion, UpdateProgressDelegate callback, ReadCompleteDelegate onComplete)
         {
-            string[] Decimal = { "F0", "F1", "F2", "F3", "F4", "F5", "F6", "F7", "F8", "F9" };
             int timeout_count = 0;
             DataComm.Comm_mux.WaitOne();
             System.Threading.Thread.Sleep(500);

@@ -286,7 +286,6 @@ namespace TempPatrol
         /// <param name="file_positsion"></param>
         public static void ws30_ws31_read_file_data(System.IO.Ports.SerialPort serialPort_Dev, record_list_t[] record_list, string file_positsion, UpdateProgressDelegate callback, ReadCompleteDelegate onComplete)
         {
-            string[] Decimal = { "F0", "F1", "F2", "F3", "F4", "F5", "F6", "F7", "F8", "F9" };
             int timeout_count = 0;
             DataComm.Comm_mux.WaitOne();
             System.Threading.Thread.Sleep(500);
@@ -440,7 +439,6 @@ namespace TempPatrol
 
         public static void ws32_read_file_data(System.IO.Ports.SerialPort serialPort_Dev, record_list_t[] record_list, string file_positsion, UpdateProgressDelegate callback, ReadCompleteDelegate onComplete)
         {
-            string[] Decimal = { "F0", "F1", "F2", "F3", "F4", "F5", "F6", "F7", "F8", "F9" };
             int timeout_count = 0;
             DataComm.Comm_mux.WaitOne();
             System.Threading.Thread.Sleep(500);
@@ -538,7 +536,7 @@ namespace TempPatrol
                                     if (float.IsNaN(f))
                                         line += "OL";
                                     else
-                                        line += Convert.ToSingle(f).ToString(Decimal[record_list[i].decimal_value[k]]);
+                                        line += f.ToString(DevInfo.dot_str[record_list[i].decimal_value[k]]);
                                     if (k < record_list[i].chn - 1)
                                     {
                                         line += ",";

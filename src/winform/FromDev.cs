@@ -91,10 +91,10 @@ namespace TempPatrol.winform
             for (int i = 0; i < 128; i++)
             {
                 record_list[i] = new record_list_t();
-                record_list[i].type = new byte[256];
-                record_list[i].Uint = new byte[256];
-                record_list[i].self_Uint = new string[256];
-                record_list[i].decimal_value = new int[256];
+                record_list[i].type = new byte[GlobalVar.Patrol_Max_Chn];
+                record_list[i].Uint = new byte[GlobalVar.Patrol_Max_Chn];
+                record_list[i].self_Uint = new string[GlobalVar.Patrol_Max_Chn];
+                record_list[i].decimal_value = new int[GlobalVar.Patrol_Max_Chn];
                 record_list[i].exisit = false;
             }
 
@@ -243,8 +243,7 @@ namespace TempPatrol.winform
             // 如果跨线程调用，转到UI线程执行
             if (this.InvokeRequired)
             {
-                ReadCompleteDelegate d = null;
-                if(d == null) d = () =>
+                ReadCompleteDelegate d = () =>
                 {
                     recode_read_status = false;
                     System.Windows.Forms.MessageBox.Show("文件读取完成！");
@@ -382,10 +381,9 @@ namespace TempPatrol.winform
                 sendbuf[i++] = 0x00;
                 sendbuf[i++] = 0x00;
                 sendbuf[i++] = 0x01;
-                int temp = 0;
-                temp = GlobalVar.crc16(sendbuf, i);
-                sendbuf[i++] = Convert.ToByte((temp) % 256);
-                sendbuf[i++] = Convert.ToByte((temp / 256) % 256);
+                int crc = GlobalVar.crc16(sendbuf, i);
+                sendbuf[i++] = Convert.ToByte((crc) % 256);
+                sendbuf[i++] = Convert.ToByte((crc / 256) % 256);
 
                 DataComm.Comm_mux.WaitOne();
                 try
