@@ -205,12 +205,12 @@ namespace TempPatrol
         private void btn_color_next_Click(object sender, EventArgs e)
         {
             int i;
-            int tmp = 0;
-            int page = 0;      
+            int next_page = 0;
+            int chn_start = 0;      
             switch (this.color_page)
             {
                 case 0:
-                    tmp = 1;
+                    next_page = 1;
 
                     if (GlobalVar.language == false)
                     { 
@@ -231,7 +231,7 @@ namespace TempPatrol
                 case 1:
                     if (GlobalVar.Patrol_Max_Chn == 64)
                     {
-                        tmp = 0;
+                        next_page = 0;
                         if (GlobalVar.language == false)
                         { 
                             this.checkBox1_8.Text = "1-8 ALL";
@@ -249,7 +249,7 @@ namespace TempPatrol
                     }
                     else
                     {
-                        tmp = 2;
+                        next_page = 2;
                         if (GlobalVar.language == false)
                         { 
                             this.checkBox1_8.Text = "65-72 ALL";
@@ -268,7 +268,7 @@ namespace TempPatrol
                     break;
 
                 case 2:
-                    tmp = 3;
+                    next_page = 3;
                     if (GlobalVar.language == false)
                     { 
                         this.checkBox1_8.Text = "97-104 ALL";
@@ -289,33 +289,33 @@ namespace TempPatrol
                 case 4:
                 case 5:
                 case 6:
-                    tmp = this.color_page + 1;
-                    page = tmp * 32 + 1;
+                    next_page = this.color_page + 1;
+                    chn_start = next_page * 32 + 1;
 
                     if (GlobalVar.language == false)
                     {
-                        this.checkBox1_8.Text = page.ToString() + "-" + (page + 7).ToString() + " ALL";
-                        page += 8;
-                        this.checkBox9_16.Text = page.ToString() + "-" + (page + 7).ToString() + " ALL";
-                        page += 8;
-                        this.checkBox17_24.Text = page.ToString() + "-" + (page + 7).ToString() + " ALL";
-                        page += 8;
-                        this.checkBox25_32.Text = page.ToString() + "-" + (page + 7).ToString() + " ALL";
+                        this.checkBox1_8.Text = chn_start.ToString() + "-" + (chn_start + 7).ToString() + " ALL";
+                        chn_start += 8;
+                        this.checkBox9_16.Text = chn_start.ToString() + "-" + (chn_start + 7).ToString() + " ALL";
+                        chn_start += 8;
+                        this.checkBox17_24.Text = chn_start.ToString() + "-" + (chn_start + 7).ToString() + " ALL";
+                        chn_start += 8;
+                        this.checkBox25_32.Text = chn_start.ToString() + "-" + (chn_start + 7).ToString() + " ALL";
                     }
                     else
                     {
-                        this.checkBox1_8.Text = page.ToString() + "-" + (page + 7).ToString() + " 全选";
-                        page += 8;
-                        this.checkBox9_16.Text = page.ToString() + "-" + (page + 7).ToString() + " 全选";
-                        page += 8;
-                        this.checkBox17_24.Text = page.ToString() + "-" + (page + 7).ToString() + " 全选";
-                        page += 8;
-                        this.checkBox25_32.Text = page.ToString() + "-" + (page + 7).ToString() + " 全选";
+                        this.checkBox1_8.Text = chn_start.ToString() + "-" + (chn_start + 7).ToString() + " 全选";
+                        chn_start += 8;
+                        this.checkBox9_16.Text = chn_start.ToString() + "-" + (chn_start + 7).ToString() + " 全选";
+                        chn_start += 8;
+                        this.checkBox17_24.Text = chn_start.ToString() + "-" + (chn_start + 7).ToString() + " 全选";
+                        chn_start += 8;
+                        this.checkBox25_32.Text = chn_start.ToString() + "-" + (chn_start + 7).ToString() + " 全选";
                     }
                     break;
 
                 case 7:
-                    tmp = 0;
+                    next_page = 0;
                     if (GlobalVar.language == false)
                     {
                         this.checkBox1_8.Text = "1-8 ALL";
@@ -333,7 +333,7 @@ namespace TempPatrol
                     break;
 
                 default:
-                    tmp = 0;
+                    next_page = 0;
                     break;
             }
 
@@ -346,17 +346,17 @@ namespace TempPatrol
                 this.check_box_val[this.color_page * 32 + i - 1] = ((CheckBox)this.Controls.Find(chn_sta, true)[0]).Checked;
                 this.chn_color_val[this.color_page * 32 + i - 1] = ((Button)this.Controls.Find(chn_sta1, true)[0]).BackColor;
 
-                ((CheckBox)this.Controls.Find(chn_sta, true)[0]).Checked = this.check_box_val[tmp * 32 + i - 1];
+                ((CheckBox)this.Controls.Find(chn_sta, true)[0]).Checked = this.check_box_val[next_page * 32 + i - 1];
                 if (GlobalVar.language == false)
                 {
-                    ((CheckBox)this.Controls.Find(chn_sta, true)[0]).Text = "Chn" + (tmp * 32 + i).ToString();
+                    ((CheckBox)this.Controls.Find(chn_sta, true)[0]).Text = "Chn" + (next_page * 32 + i).ToString();
                 }
                 else
-                    ((CheckBox)this.Controls.Find(chn_sta, true)[0]).Text = "通道" + (tmp * 32 + i).ToString();
+                    ((CheckBox)this.Controls.Find(chn_sta, true)[0]).Text = "通道" + (next_page * 32 + i).ToString();
 
-                ((Button)this.Controls.Find(chn_sta1, true)[0]).BackColor = this.chn_color_val[tmp * 32 + i - 1];
+                ((Button)this.Controls.Find(chn_sta1, true)[0]).BackColor = this.chn_color_val[next_page * 32 + i - 1];
             }
-            this.color_page = tmp;
+            this.color_page = next_page;
         }
 
         private void checkBox1_8_CheckedChanged(object sender, EventArgs e)

@@ -127,8 +127,7 @@ namespace TempPatrol
 
         void Fix_Axis_Label()
         {
-            var limits = formsPlot1.Plot.GetAxisLimits().XMin;
-            DateTime dt = DateTime.FromOADate(limits);
+            DateTime dt = DateTime.FromOADate(formsPlot1.Plot.GetAxisLimits().XMin);
             if (his_chart_para.status)
                 CharCurve_Label.charCurve_Label_setup(dt, his_chart_para.mark_interval, 12);
             else
@@ -139,12 +138,10 @@ namespace TempPatrol
         {
             //缩放逻辑 
             int delta = e.Delta;
-            int mouse_postion = formsPlot1.Height / 2;
 
             var xmouse = formsPlot1.GetMouseCoordinates().x;
             var ymouse = formsPlot1.GetMouseCoordinates().y;
 
-            var xMinView = formsPlot1.Plot.GetAxisLimits().XMin;
             if (xmouse <= formsPlot1.Plot.GetAxisLimits().XMin)
             {
                 if (ymouse <= formsPlot1.Plot.GetAxisLimits().YMax && ymouse >= formsPlot1.Plot.GetAxisLimits().YMin)
@@ -214,7 +211,7 @@ namespace TempPatrol
                                     double yPos = (limitsYMax - limitsYMin) / 5;
                                     if (yPos > dot_win / 100) yPos = dot_win / 100;
                                     double min_zoom = limitsYMin - yPos;
-                                    double real_max = (double)((limitsYMax - limitsYMin) * ymouse + limitsYMin - min_zoom) / ymouse + min_zoom;
+                                    double real_max = ((limitsYMax - limitsYMin) * ymouse + limitsYMin - min_zoom) / ymouse + min_zoom;
                                     ChartCurve[n].yAsix_set_val(min_zoom, real_max);
                                 }
                                 else
@@ -227,7 +224,7 @@ namespace TempPatrol
                         else  //多选
                         {
                             int n = 0;
-                            for (int i = 0; i < (int)listView1.SelectedItems.Count; i++)
+                            for (int i = 0; i < listView1.SelectedItems.Count; i++)
                             {
                                 var curr_listView_item = listView1.SelectedItems;
                                 if ((curr_listView_item != null) && (curr_listView_item.Count > 0))
@@ -322,7 +319,7 @@ namespace TempPatrol
                             yMax = Math.Round(yMax, show_dot);
                             yMin = Math.Round(yMin, show_dot);
 
-                            double ycoef = (double)(ymouse - yMin) / (yMax - yMin);
+                            double ycoef = (ymouse - yMin) / (yMax - yMin);
 
                             if (delta > 0)
                             {
@@ -394,7 +391,7 @@ namespace TempPatrol
                             new_mark_interval *= 15;
                             if (new_mark_interval <= 15) new_mark_interval = 15;
                             Chart_change_mark(new_mark_interval, xmouse);
-                            numericUpDown_axis_mux.Value = (decimal)his_chart_para.mark_interval;
+                            numericUpDown_axis_mux.Value = his_chart_para.mark_interval;
                         }
                     }
                     else if (delta < 0)//放大 
@@ -412,7 +409,7 @@ namespace TempPatrol
                                 new_mark_interval = his_chart_para.mark_interval_max;
 
                             Chart_change_mark(new_mark_interval, xmouse);
-                            numericUpDown_axis_mux.Value = (decimal)his_chart_para.mark_interval;
+                            numericUpDown_axis_mux.Value = his_chart_para.mark_interval;
                         }
                     }
                     Fix_Axis_Label();
@@ -736,7 +733,7 @@ namespace TempPatrol
             }
             else
             {
-                his_chart_para.sample_interval = (float)(Convert.ToSingle(sampenterval_dot3) / 1000);; //实际采样时间间隔
+                his_chart_para.sample_interval = Convert.ToSingle(sampenterval_dot3) / 1000; //实际采样时间间隔
             }
             label3.Text = his_chart_para.sample_interval.ToString();
 
@@ -1006,8 +1003,7 @@ namespace TempPatrol
             }
             his_chart_para.cache_index_in_dt = start_points;
             his_chart_para.cache_qty = k;
-            var tMinuteToEnd = his_chart_para.his_start.AddSeconds(start_points * his_chart_para.sample_interval);
-            double tOffsetX = tMinuteToEnd.ToOADate();
+            double tOffsetX = his_chart_para.his_start.AddSeconds(start_points * his_chart_para.sample_interval).ToOADate();
             tSpan = TimeSpan.FromSeconds(his_chart_para.interaval_mux * his_chart_para.sample_interval);
             double tSampleRate = (8.64e11 / tSpan.Ticks);
             for (int j = 0; j < his_chart_para.vaild_cnt; j++)
@@ -1078,8 +1074,7 @@ namespace TempPatrol
                 }
                 his_chart_para.cache_index_in_dt = start_points;
                 his_chart_para.cache_qty = k;
-                var tMinuteToEnd = his_chart_para.his_start.AddSeconds(start_points * his_chart_para.sample_interval);
-                double tOffsetX = tMinuteToEnd.ToOADate();
+                double tOffsetX = his_chart_para.his_start.AddSeconds(start_points * his_chart_para.sample_interval).ToOADate();
                 for (int j = 0; j < his_chart_para.vaild_cnt; j++)
                 {
                     ChartCurve[j].SignalPlot.OffsetX = tOffsetX;
@@ -1093,10 +1088,10 @@ namespace TempPatrol
             scoll_lock = true; //使用锁，避免程序触发滚动条滚动动作
             int Xaxis_dot_total = Convert.ToInt32((his_chart_para.mark_interval * 10 / his_chart_para.sample_interval) / his_chart_para.interaval_mux);
             int vaild_dot_total = his_chart_para.his_data_total / his_chart_para.interaval_mux;
-            if (vaild_dot_total > (int)Xaxis_dot_total)
+            if (vaild_dot_total > Xaxis_dot_total)
             {
                 hScrollBar1.Minimum = 0;
-                hScrollBar1.Maximum = (int)(vaild_dot_total - Xaxis_dot_total);
+                hScrollBar1.Maximum = vaild_dot_total - Xaxis_dot_total;
                 DateTime tempTime1 = DateTime.FromOADate(formsPlot1.Plot.GetAxisLimits().XMin);
                 TimeSpan ts = tempTime1.Subtract(his_chart_para.his_start);
 
@@ -1212,7 +1207,6 @@ namespace TempPatrol
             int vaild_curve_cnt = DevInfo.file_patrol_chn;
             if (vaild_curve_cnt > max_curve_cnt)
                 vaild_curve_cnt = max_curve_cnt;
-            int vaild_curvedata_cnt = 0; //在缓存中有效的通道数
             int i, n = -1;
             int SignalPlot_n = 0;
             for (i = 0; i < vaild_curve_cnt; i++)
@@ -1231,7 +1225,7 @@ namespace TempPatrol
                 ChartCurve[i].SignalPlot.LineStyle = ScottPlot.LineStyle.Solid;
                 ChartCurve[i].SignalPlot.MarkerShape = ScottPlot.MarkerShape.none;
                 ChartCurve[i].SignalPlot.OffsetX = OffsetX;
-                ChartCurve[i].SignalPlot.MaxRenderIndex = (int)MaxRenderIndex;
+                ChartCurve[i].SignalPlot.MaxRenderIndex = MaxRenderIndex;
                 ChartCurve[i].curve_index = n;
                 SignalPlot_n++;
             }
@@ -1284,7 +1278,6 @@ namespace TempPatrol
             int vaild_curve_cnt = DevInfo.file_patrol_chn;
             if (vaild_curve_cnt > max_curve_cnt)
                 vaild_curve_cnt = max_curve_cnt;
-            int vaild_curvedata_cnt = 0; //在缓存中有效的通道数
             int i, n = -1;
 
             int SignalPlot_n = 0;
@@ -1306,7 +1299,7 @@ namespace TempPatrol
                 ChartCurve[i].SignalPlot.LineStyle = ScottPlot.LineStyle.Solid;
                 ChartCurve[i].SignalPlot.MarkerShape = ScottPlot.MarkerShape.none;
                 ChartCurve[i].SignalPlot.OffsetX = OffsetX;
-                ChartCurve[i].SignalPlot.MaxRenderIndex = (int)MaxRenderIndex;
+                ChartCurve[i].SignalPlot.MaxRenderIndex = MaxRenderIndex;
                 ChartCurve[i].curve_index = n;
                 SignalPlot_n++;
             }
@@ -1365,7 +1358,6 @@ namespace TempPatrol
                 rt_patorl_curve_init(true);
                 his_chart_para.status = false;
                 rt_curve_para.status = true;
-                this.实时暂停ToolStripMenuItem.Enabled = true;
                 this.实时暂停ToolStripMenuItem.Enabled = true;
                 if (GlobalVar.language)
                     实时暂停ToolStripMenuItem.Text = "实时暂停";
@@ -1627,9 +1619,7 @@ namespace TempPatrol
                         ChartCurve[j].SignalPlot.MinRenderIndex = 0;
                     }
                 }
-                int k = rt_curve_para.cache_qty;
                 int i;
-                int n;
                 do
                 {
                     for (i = 0; i < rt_curve_para.vaild_cnt; i++)
@@ -1698,7 +1688,6 @@ namespace TempPatrol
             if (isSpanDrag)
                 return;
             Pixel mousePixel = new Pixel(e.X, e.Y);
-            var xmouse = formsPlot1.GetMouseCoordinates().x;
             var ymouse = formsPlot1.GetMouseCoordinates().y;
             Crosshair.X = formsPlot1.Plot.GetCoordinateX(mousePixel.X);
             Crosshair.Y = ymouse;
@@ -1772,7 +1761,7 @@ namespace TempPatrol
                     }
                     else  //多选
                     {
-                        for (int i = 0; i < (int)listView1.SelectedItems.Count; i++)
+                        for (int i = 0; i < listView1.SelectedItems.Count; i++)
                         {
                             int n = listView1.SelectedItems[i].Index;
                             limitsYMax1 = ChartCurve[n].get_ymax();
@@ -1877,44 +1866,41 @@ namespace TempPatrol
             //求纵坐标的最大值
             if (!DevInfo.file_universal_flag)
             {
-                if (!DevInfo.file_universal_flag)
-                {
-                    float ymax = 50;
-                    float ymin = 0;
+                float ymax = 50;
+                float ymin = 0;
 
-                    bool flag1 = false;
-                    bool flag2 = false;
-                    for (int i = 0; i < DevInfo.file_patrol_chn; i++)
+                bool flag1 = false;
+                bool flag2 = false;
+                for (int i = 0; i < DevInfo.file_patrol_chn; i++)
+                {
+                    if (GlobalVar.chart_para.curve_en[i])
                     {
-                        if (GlobalVar.chart_para.curve_en[i])
+                        if (DevInfo.dt_file_all.Rows.Count > 1)
                         {
-                            if (DevInfo.dt_file_all.Rows.Count > 1)
+                            var column = DevInfo.dt_file_all.AsEnumerable();
+                            var cha = "CH" + (i+1);
+                            float temp = column.Max(row => row.Field<float>(cha));
+                            if (temp < Single.MaxValue * 0.9)
                             {
-                                var column = DevInfo.dt_file_all.AsEnumerable();
-                                var cha = "CH" + (i+1);
-                                float temp = column.Max(row => row.Field<float>(cha));
-                                if (temp < Single.MaxValue * 0.9)
+                                if (temp > ymax || !flag1)
                                 {
-                                    if (temp > ymax || !flag1)
-                                    {
-                                        ymax = temp;
-                                        flag1 = true;
-                                    }
+                                    ymax = temp;
+                                    flag1 = true;
                                 }
-                                temp = column.Min(row => row.Field<float>(cha));
-                                if (temp < Single.MaxValue * 0.9)
+                            }
+                            temp = column.Min(row => row.Field<float>(cha));
+                            if (temp < Single.MaxValue * 0.9)
+                            {
+                                if (ymin > temp || !flag2)
                                 {
-                                    if (ymin > temp || !flag2)
-                                    {
-                                        ymin = temp;
-                                        flag2 = true;
-                                    }
+                                    ymin = temp;
+                                    flag2 = true;
                                 }
                             }
                         }
                     }
-                    formsPlot1.Plot.SetAxisLimits(null, null, CalculateNumberSimplified2(ymin), CalculateNumberSimplified(ymax));
                 }
+                formsPlot1.Plot.SetAxisLimits(null, null, CalculateNumberSimplified2(ymin), CalculateNumberSimplified(ymax));
             }
             else
             {
@@ -1933,35 +1919,35 @@ namespace TempPatrol
                         n = 0;
                 }
                  
-                var xxmin = ChartCurve[n].SignalPlot.GetYDataRange(xMin: formsPlot1.Plot.GetAxisLimits().XMin, xMax: formsPlot1.Plot.GetAxisLimits().XMax).Item1;
+                var yymin = ChartCurve[n].SignalPlot.GetYDataRange(xMin: formsPlot1.Plot.GetAxisLimits().XMin, xMax: formsPlot1.Plot.GetAxisLimits().XMax).Item1;
                 var yymax = ChartCurve[n].SignalPlot.GetYDataRange(xMin: formsPlot1.Plot.GetAxisLimits().XMin, xMax: formsPlot1.Plot.GetAxisLimits().XMax).Item2;
                 if (yymax >= Single.MaxValue * 0.9)
                     return;
                 double yMin, yMax;
            
-                if (yymax <= xxmin)
+                if (yymax <= yymin)
                 {
-                    if (xxmin == 0)
+                    if (yymin == 0)
                     {
                         yMin = 0;
                         yMax = 1;
                     }
-                    else if (xxmin > 0)
+                    else if (yymin > 0)
                     {
-                        yMin = xxmin / 2;
+                        yMin = yymin / 2;
                         yMax = yMin * 3 / 2;
                     }
                     else
                     {
-                        yMax = xxmin / 2;
-                        yMin = xxmin * 3 / 2;
+                        yMax = yymin / 2;
+                        yMin = yymin * 3 / 2;
                     } 
                     
                 }
                 else
                 {
-                    yMin = xxmin - (yymax - xxmin) / 2;
-                    yMax = yymax + (yymax - xxmin) / 2;
+                    yMin = yymin - (yymax - yymin) / 2;
+                    yMax = yymax + (yymax - yymin) / 2;
                 }
 
                 ChartCurve[n].yAsix_set_val(yMin, yMax);
@@ -1980,11 +1966,9 @@ namespace TempPatrol
         { 
             SaveFileDialog saveFileDialog = new SaveFileDialog(); 
             saveFileDialog.Filter = "PNG File|*.PNG";
-            DialogResult ads = saveFileDialog.ShowDialog();
-            if (ads == DialogResult.OK)
+            if (saveFileDialog.ShowDialog() == DialogResult.OK)
             {
-                string filenname = saveFileDialog.FileName;
-                this.formsPlot1.Plot.SaveFig(filenname);
+                this.formsPlot1.Plot.SaveFig(saveFileDialog.FileName);
             }
         }
 
@@ -2153,11 +2137,11 @@ namespace TempPatrol
                                 }
                                 else
                                 {
-                                    if ((int)listView1.SelectedItems.Count <= 1)
+                                    if (listView1.SelectedItems.Count <= 1)
                                         ChartCurve[n].yAsix_set_val(ymin, ymax);
                                     else//多选模式
                                     {
-                                        for (int i = 0; i < (int)listView1.SelectedItems.Count; i++)
+                                        for (int i = 0; i < listView1.SelectedItems.Count; i++)
                                         {
                                             n = listView1.SelectedItems[i].Index;
                                             ChartCurve[n].yAsix_set_val(ymin, ymax);
@@ -2253,7 +2237,7 @@ namespace TempPatrol
         //区域分析获取显示内容
         private void span_label_display()
         {
-            int start_point, end_point, k; //距离bar起始位置的采样点偏移量
+            int start_point, end_point; //距离bar起始位置的采样点偏移量
             int i;
             double temp1;
             double average;
@@ -2273,10 +2257,8 @@ namespace TempPatrol
             max_n = start_point;
             min_n = start_point;
             average = 0;
-            temp1 = 0;
             max = Convert.ToDouble(DevInfo.dt_file_all.Rows[start_point][2 + ChartCurve[n].curve_index]);
             min = max;
-            k = start_point;
             for (i = start_point; i <= end_point; i++)
             {
                 temp1 = Convert.ToDouble(DevInfo.dt_file_all.Rows[i][2 + ChartCurve[n].curve_index]);

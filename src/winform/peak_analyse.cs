@@ -87,7 +87,7 @@ namespace TempPatrol.winform
                     {
                         row["PeakValue"] = (maxVal - minVal).ToString("0.00");
                         float avg = DevInfo.dt_file_all.AsEnumerable().Average(dr => dr.Field<float>(ch));
-                        row["AvgValue"] = avg.ToString("0.00"); ;
+                        row["AvgValue"] = avg.ToString("0.00");
                     }
 
                     table.Rows.Add(row);
@@ -125,7 +125,6 @@ namespace TempPatrol.winform
             try
             {
                 SaveFileDialog dialog = new SaveFileDialog();
-                string dir = System.Environment.CurrentDirectory;
 
                 DirectoryInfo directoryInfo = new DirectoryInfo(GlobalVar.WorkDirectory);
                 dialog.InitialDirectory = directoryInfo.FullName;
