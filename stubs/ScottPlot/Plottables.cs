@@ -89,10 +89,10 @@ namespace ScottPlot.Plottable
                         if (col != int.MinValue) { pts.Add(new PointF(col, lo)); pts.Add(new PointF(col, hi)); }
                         col = c; lo = hi = py;
                     }
-                    var aa = g.SmoothingMode;
+                    var smoothing = g.SmoothingMode;
                     g.SmoothingMode = SmoothingMode.None;   // anti-aliasing dense columns is slow in libgdiplus
                     if (pts.Count > 1) g.DrawLines(pen, pts.ToArray());
-                    g.SmoothingMode = aa;
+                    g.SmoothingMode = smoothing;
                     return;
                 }
                 for (int i = a; i <= b + 1; i++)

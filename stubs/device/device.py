@@ -1,7 +1,7 @@
 #!/usr/bin/env python3
 """Stands in for the TempPatrol instrument (a multi-channel temperature patrol meter), which
-is not attached to these machines. It speaks the protocol as the program uses it
-(shared/DEVICE.md): identify 0x5A, Modbus 01/02/03/04/05/06/0F/10 over RTU and TCP, the
+is not attached to these machines. It speaks the protocol as the program uses it:
+identify 0x5A, Modbus 01/02/03/04/05/06/0F/10 over RTU and TCP, the
 0xA1 stored-file commands (serial), over a pseudo-terminal, TCP, the HID stand-in's TCP link
 and, for the WT220, UDP datagrams. Python 3 standard library only. Runs until SIGTERM/SIGINT.
 
@@ -113,9 +113,9 @@ class Dev:
         for n in range(1, NREAD + 1):
             v = self.temp(n, t)
             if DLEN == 1:
-                out.append(int(round(v * 10)) & 0xFFFF)
+                out.append(round(v * 10) & 0xFFFF)
             elif DTYPE == 0:  # int32, high word first
-                x = int(round(v * scale)) & 0xFFFFFFFF
+                x = round(v * scale) & 0xFFFFFFFF
                 out += [x >> 16, x & 0xFFFF]
             else:  # float: register j = low 16 bits, j+1 = high 16 bits
                 x = struct.unpack('<I', struct.pack('<f', v))[0]
@@ -211,7 +211,7 @@ class Dev:
             if DEV in WT3:
                 return b''.join(struct.pack('<%df' % chn, *[math.nan if v is None else v for v in r])
                                 for r in recs)
-            return b''.join(struct.pack('<%dh' % chn, *[32767 if v is None else int(round(v * 10))
+            return b''.join(struct.pack('<%dh' % chn, *[32767 if v is None else round(v * 10)
                                                          for v in r]) for r in recs)
         head = bytes([f[0], 0xA1, 0, chn])
         tm = struct.pack('>HBBBBB', when.year, when.month, when.day, when.hour, when.minute, when.second)

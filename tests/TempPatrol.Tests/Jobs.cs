@@ -12,7 +12,7 @@ using Xunit;
 
 namespace TempPatrol.Tests
 {
-    /// <summary>One test a job of shared/JOBS.md, run the way the program joins it.</summary>
+    /// <summary>One test for each job the program does, run the way the program joins its parts.</summary>
     [Collection("app")]
     public class Jobs
     {
@@ -22,7 +22,7 @@ namespace TempPatrol.Tests
         static bool Near(double v, double want) => Math.Abs(v - want) <= 0.5;
 
         [Fact]
-        public void J01_start_opens_the_main_window_with_the_live_chart_docked()
+        public void start_opens_the_main_window_with_the_live_chart_docked()
         {
             var chart = app.Chart;
             Assert.Equal("dockPanel1", app.Ui(() => chart.Parent.Name));
@@ -34,17 +34,17 @@ namespace TempPatrol.Tests
         }
 
         [Theory]
-        [InlineData(0, App.PortA)]       // J2 serial
-        [InlineData(1, "127.0.0.1")]     // J3 Ethernet, TCP 502
-        [InlineData(2, null)]            // J4 USB-HID
-        public void J02_J04_connect_identifies_the_model_and_reads_every_channel(int type, string address)
+        [InlineData(0, App.PortA)]       // serial
+        [InlineData(1, "127.0.0.1")]     // Ethernet, TCP 502
+        [InlineData(2, null)]            // USB-HID
+        public void connect_identifies_the_model_and_reads_every_channel(int type, string address)
         {
             app.Link(type, address);
             Assert.Equal("PZ1000", DevInfo.dev_mode_serial);
             Assert.Equal(8, DevInfo.dev_patrol_chn);
             Assert.True(App.Wait(() => Near(DevInfo.dev_data[0], 21) && Near(DevInfo.dev_data[7], 28), 5));
             Assert.True(App.Wait(() => app.Ui(() => ((StatusStrip)App.F(app.Main, "statusStrip1")).Items[0].Text).StartsWith("已连接 PZ1000  8通道"), 3));
-            for (int i = 0; type == 1 && i < 3; i++)   // J3: a reconnect closes the link it replaces
+            for (int i = 0; type == 1 && i < 3; i++)   // Ethernet: a reconnect closes the link it replaces
             {
                 DataComm.DataComm_Event |= DataComm.EVENT_RESET_NET;
                 Assert.True(App.Wait(() => DataComm.DataComm_Event == 0, 5) && App.Fresh(10));
@@ -53,7 +53,7 @@ namespace TempPatrol.Tests
         }
 
         [Fact]
-        public void J05_recording_writes_the_csv_and_feeds_the_live_chart()
+        public void recording_writes_the_csv_and_feeds_the_live_chart()
         {
             app.Link(0, App.PortA);
             app.Click("开始ToolStripMenuItem");
@@ -76,7 +76,7 @@ namespace TempPatrol.Tests
             Assert.True(lines.Length >= 9);
             Assert.True((bool)app.Curve("rt_curve_para", "status"));
             Assert.True((int)app.Curve("rt_curve_para", "cache_qty") >= 1);
-            Assert.True(Near(((chartCurve)((Array)App.F(app.Chart, "ChartCurve")).GetValue(0)).Values[0], 21));
+            Assert.True(Near(((chartCurve[])App.F(app.Chart, "ChartCurve"))[0].Values[0], 21));
 
             // 100 s marks at 0.5 s a row: the live chart draws every 2nd row (CH1 = row number)
             Action<int> add = i => DevInfo.dt_file_all.Rows.Add(new object[] { i + 1, Files.T0.AddSeconds(i / 2.0) }.Concat(Enumerable.Repeat((object)(float)i, 8)).ToArray());
@@ -103,7 +103,7 @@ namespace TempPatrol.Tests
         [InlineData("wt220.bin", 10, 3.4028235E+38)]
         [InlineData("usb.dat", 2, 23.5)]
         [InlineData("sparse.csv", 3, 3.4028235E+38)]   // channels 1 and 3 only: CH2 has no value
-        public void J06_open_csv_and_import_fill_the_table_and_show_the_history_chart(string name, int chn, double ch2_row2)
+        public void open_csv_and_import_fill_the_table_and_show_the_history_chart(string name, int chn, double ch2_row2)
         {
             string file = name == "wt220.bin" ? Files.Bin(name) : name == "usb.dat" ? Files.Usb(name) : Files.Csv(name, 3, name != "saved.csv");
             if (name == "sparse.csv") File.WriteAllText(file, File.ReadAllText(file).Replace("CH01,CH02", "U1-01,U1-03"));
@@ -120,7 +120,7 @@ namespace TempPatrol.Tests
         }
 
         [Fact]
-        public async Task J07_save_csv_round_trips()
+        public async Task save_csv_round_trips()
         {
             app.Link(0, App.PortA);   // a PZ1000 (not universal) is connected while universal data (WT220, V) is saved
             app.Open(Files.Bin("src.bin"));
@@ -140,14 +140,14 @@ namespace TempPatrol.Tests
         }
 
         [Fact]
-        public void J08_chart_zooms_the_time_axis_takes_channel_names_and_saves_the_picture()
+        public void chart_zooms_the_time_axis_takes_channel_names_and_saves_the_picture()
         {
             GlobalVar.chart_para.curve_en[0] = false;
             GlobalVar.chart_para.curve_str[1] = "Room";
             try
             {
                 app.Open(Files.Csv("long.csv", 30, false));
-                var plot = (Control)App.F(app.Chart, "formsPlot1");
+                var plot = (ScottPlot.FormsPlot)App.F(app.Chart, "formsPlot1");
                 int mark = (int)app.Curve("his_chart_para", "mark_interval");
                 app.Ui(() =>
                 {
@@ -159,7 +159,7 @@ namespace TempPatrol.Tests
                 // channel 1 is off, so the first curve is channel 2 and its legend carries channel 2's name
                 Assert.StartsWith("Room:", ((chartCurve[])App.F(app.Chart, "ChartCurve"))[0].SignalPlot.Label);
                 app.Ui(() => { DevInfo.dt_file_all.Rows[0]["CH2"] = 17f; ((ToolStripItem)App.F(app.Chart, "最佳纵坐标ToolStripMenuItem")).PerformClick(); });
-                Assert.True(app.Ui(() => ((ScottPlot.FormsPlot)plot).Plot.GetAxisLimits().YMin) <= 17);   // the lowest reading stays in view
+                Assert.True(app.Ui(() => plot.Plot.GetAxisLimits().YMin) <= 17);   // the lowest reading stays in view
             }
             finally
             {
@@ -200,7 +200,7 @@ namespace TempPatrol.Tests
         }
 
         [Fact]
-        public void J09_peak_analysis_gives_max_min_peak_and_average()
+        public void peak_analysis_gives_max_min_peak_and_average()
         {
             app.Open(Files.Csv("peak.csv", 3, false));
             app.Ui(() => { DevInfo.dt_file_all.Rows[0]["CH1"] = 21.499998f; DevInfo.dt_file_all.Rows[2]["CH1"] = 23.500002f; });   // shown as 21.5, 23.5
@@ -232,7 +232,7 @@ namespace TempPatrol.Tests
         [InlineData("PZ1000", 3, "21", 400)]   // 2400 bytes waiting: more than one read takes
         [InlineData("WT310S", 10, "21.00", 12)]
         [InlineData("WT320S", 10, "21.00", 12)]
-        public void J10_instrument_files_list_download_and_format(string model, int chn, string ch1, int recs)
+        public void instrument_files_list_download_and_format(string model, int chn, string ch1, int recs)
         {
             using (new Stand("--model " + model + " --chn " + chn + " --recs " + recs, app))
             {
@@ -272,7 +272,7 @@ namespace TempPatrol.Tests
         [InlineData(0, App.PortA)]
         [InlineData(1, "127.0.0.1")]
         [InlineData(2, null)]
-        public void J11_time_sync_and_the_recording_coil_reach_the_instrument(int type, string address)
+        public void time_sync_and_the_recording_coil_reach_the_instrument(int type, string address)
         {
             app.Link(type, address);
             app.Click("时间同步ToolStripMenuItem");
@@ -291,7 +291,7 @@ namespace TempPatrol.Tests
         [InlineData(0, App.PortA)]
         [InlineData(1, "127.0.0.1")]
         [InlineData(2, null)]
-        public void J12_event_interface_writes_and_reads_alarm_and_channel_setup(int type, string address)
+        public void event_interface_writes_and_reads_alarm_and_channel_setup(int type, string address)
         {
             app.Link(type, address);
             ushort[] setup = Enumerable.Range(0, 160).Select(i => (ushort)(1000 * type + i)).ToArray();
@@ -324,7 +324,7 @@ namespace TempPatrol.Tests
         }
 
         [Fact]
-        public void J13_multi_device_channels_follow_the_main_devices()
+        public void multi_device_channels_follow_the_main_devices()
         {
             // slave 2 on the main port (device 1: 50 + n), slaves 1 and 2 on another port (devices 2, 3: 80 + n, 110 + n)
             File.WriteAllText("multiDev.ini", "1,B,8," + App.PortA + ",2\n1,C,8," + App.PortA + "2,1\n1,D,8," + App.PortA + "2,2\n");
@@ -358,7 +358,7 @@ namespace TempPatrol.Tests
         }
 
         [Fact]
-        public void J14_wt220_udp_datagrams_land_in_upd_data()
+        public void wt220_udp_datagrams_land_in_upd_data()
         {
             using (new Stand("--model WT220 --chn 40 --udp", app))
             {
@@ -368,7 +368,7 @@ namespace TempPatrol.Tests
         }
 
         [Fact]
-        public void J15_settings_are_kept_in_sysconfig_ini()
+        public void settings_are_kept_in_sysconfig_ini()
         {
             app.Link(0, App.PortA);
             try
@@ -408,7 +408,7 @@ namespace TempPatrol.Tests
         [Theory]
         [InlineData(8)]
         [InlineData(16)]
-        public void J16_channel_content_dialog_takes_the_8_or_16_channel_layout(int chn)
+        public void channel_content_dialog_takes_the_8_or_16_channel_layout(int chn)
         {
             app.Quiet(() =>
             {
@@ -424,7 +424,7 @@ namespace TempPatrol.Tests
         }
 
         [Fact]
-        public async Task J17_alarm_csv_helpers_and_alarm_settings_file()
+        public async Task alarm_csv_helpers_and_alarm_settings_file()
         {
             var a = GlobalVar.alarm_para;
             try
